@@ -1,0 +1,37 @@
+using GarvaTo.Private.Types.Radio;
+using Newtonsoft.Json.Linq;
+using System.Net.Http;
+
+namespace GarvaTo.Private.Commands.Radio
+{
+    /// <summary>
+    /// Same pattern as the ad-supported update: PUT with options on the state path, returning the
+    /// session state.
+    /// </summary>
+    internal sealed class UpdatePlaySessionOptionsCommand : GetPlaySessionStateCommand
+    {
+        public PlaySessionOptions Options { get; set; }
+
+        internal override HttpMethod HttpMethod
+        {
+            get { return HttpMethod.Put; }
+        }
+
+        internal override string ContentType
+        {
+            get { return ContentTypeJson; }
+        }
+
+        internal override string BuildRequestBody()
+        {
+            if (Options != null)
+            {
+                JObject requestBody = new JObject();
+                Options.WriteTo(requestBody);
+                return requestBody.ToString(Newtonsoft.Json.Formatting.None);
+            }
+            // With no options an empty JSON object is sent, so the body is never blank.
+            return "{}";
+        }
+    }
+}

@@ -8,6 +8,7 @@ using GarvaTo.Private.Serialisation;
 using GarvaTo.Private.Settings;
 using GarvaTo.Private.Types;
 using GarvaTo.Types;
+using PrivatePartials = GarvaTo.Private.Types.PrivatePartials;
 
 namespace GarvaTo.Private.Analytics
 {
@@ -243,7 +244,7 @@ namespace GarvaTo.Private.Analytics
             if (!_initialised)
             {
                 // A missing file is a normal first run; the queue simply starts empty.
-                var shouldBeCached = await _serializer.ExistsAsync(FgCacheFileName, shouldLoadFromPersistedStoreOnly: false);
+                var shouldBeCached = await _serializer.ExistsAsync(FgCacheFileName, isExternalStorage: false);
                 if (shouldBeCached)
                 {
                     var events = await _serializer.LoadAsync<UserEvent[]>(FgCacheFileName);

@@ -125,9 +125,9 @@ namespace GarvaTo.Private.Commands
             }
             
             var jObject = new JObject();
-            // includeInternals: true puts the internal fields into each event. The JSON is written
-            // without indentation before the body is gzipped.
-            jObject.Add(ArrayNameItems, new JArray(this.UserHistories.Select(x => x.ToJToken(includeInternals: true))));
+            // Each event is written in its full (not minimal) form. The JSON is written without
+            // indentation before the body is gzipped.
+            jObject.Add(ArrayNameItems, new JArray(this.UserHistories.Select(x => x.ToJToken(minimalJson: false))));
             
             return jObject.ToString(Newtonsoft.Json.Formatting.None);
         }

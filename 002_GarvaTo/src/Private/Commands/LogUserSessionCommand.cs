@@ -29,7 +29,7 @@ namespace GarvaTo.Private.Commands
         /// </summary>
         internal override void AppendUriPath(StringBuilder uri)
         {
-            if (Platform == Platform.Unknown)
+            if (Platform == Platform.NotSet)
             {
                 throw new ArgumentException("Platform must be set.");
             }

@@ -154,7 +154,7 @@ namespace GarvaTo.Private.Commands.Acquire
                         if (this.IsValidContentType(rawResponse))
                         {
                             ret.Result = ParseHelper.ParseEnumOrDefault(rawResponse.Result.Value<string>("message"), RedeemVoucherResult.UnknownError);
-                            return new Response<RedeemVoucherResponse>(rawResponse.StatusCode, ret, this.RequestId, rawResponse.Result.ToString(Newtonsoft.Json.Formatting.None));
+                            return new Response<RedeemVoucherResponse>(rawResponse.StatusCode, ret, this.RequestId, responseBody: rawResponse.Result.ToString(Newtonsoft.Json.Formatting.None));
                         }
                         break;
                 }

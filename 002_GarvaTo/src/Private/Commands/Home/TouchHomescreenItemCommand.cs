@@ -96,7 +96,7 @@ namespace GarvaTo.Private.Commands.Home
                     rawResponse.StatusCode,
                     HomeResponse.FromJToken(rawResponse.Result, ClientSettings),
                     RequestId,
-                    rawResponse: rawResponse.RawResponse);
+                    responseBody: rawResponse.RawResponse);
             }
 
             return ItemErrorResponseHandler<HomeResponse>(rawResponse);

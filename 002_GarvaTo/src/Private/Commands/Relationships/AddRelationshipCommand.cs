@@ -6,7 +6,6 @@ namespace GarvaTo.Private.Commands.Relationships
 {
     using global::GarvaTo.Commands;
     using global::GarvaTo.Private.Types.Relationships;
-    using global::GarvaTo.Types;
 
     /// <summary>
     /// Used to add (create or update) a relationship between a user and a song.

@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Text;
 using GarvaTo.Commands;
 using GarvaTo.Internal;
-using GarvaTo.Types;
 
 namespace GarvaTo.Private.Commands.Relationships
 {

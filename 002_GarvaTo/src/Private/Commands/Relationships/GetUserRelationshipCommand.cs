@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
-using GarvaTo.Types;
 using GarvaTo.Internal.Parsing;
 using GarvaTo.Commands;
 using GarvaTo.Private.Types.Relationships;

@@ -212,7 +212,7 @@ namespace GarvaTo.Private.Types.Gamification
         /// Missing string fields stay null; unparsable avatar or share URIs stay null; an unknown
         /// gender becomes Unknown.
         /// </summary>
-        internal static GamificationProfile FromJToken(JToken item, IMusicClientSettings settings)
+        internal static IGamificationProfile FromJToken(JToken item, IMusicClientSettings settings)
         {
             Uri avatar;
             Uri shareUri;

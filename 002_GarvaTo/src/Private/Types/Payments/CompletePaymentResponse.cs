@@ -21,7 +21,7 @@ namespace GarvaTo.Private.Types.Payments
         /// TransactionId and Receipt are read only for the iOS type; any other type gives an object
         /// with all fields null.
         /// </summary>
-        internal static CompletePaymentResponse FromDefaultJToken(JToken response, Internal.IMusicClientSettings settings)
+        internal static CompletePaymentResponse FromDefaultJToken(JToken response, GarvaTo.Internal.IMusicClientSettings settings)
         {
             var result = new CompletePaymentResponse();
 

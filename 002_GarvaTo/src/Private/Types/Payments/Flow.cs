@@ -13,6 +13,11 @@ namespace GarvaTo.Private.Types.Payments
         /// <summary>
         /// Client is 1; Web (0) is the default when unset.
         /// </summary>
-        Client
+        Client,
+
+        /// <summary>
+        /// No flow was chosen.
+        /// </summary>
+        None
     }
 }

@@ -37,7 +37,7 @@ namespace GarvaTo.Private.Types.Payments
         /// <summary>
         /// An empty name is stored as null so callers have one check for "no name".
         /// </summary>
-        internal static PaymentProvider FromJToken(JToken item, Internal.IMusicClientSettings settings = null)
+        internal static PaymentProvider FromJToken(JToken item, GarvaTo.Internal.IMusicClientSettings settings = null)
         {
             // Images and polling are null when their objects are absent.
             var result = new PaymentProvider()

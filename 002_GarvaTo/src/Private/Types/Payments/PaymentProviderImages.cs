@@ -24,7 +24,7 @@ namespace GarvaTo.Private.Types.Payments
         /// <summary>
         /// Returns null when there is no images object, so Images on the provider can be null.
         /// </summary>
-        internal static PaymentProviderImages FromJToken(JToken item, Internal.IMusicClientSettings settings = null)
+        internal static PaymentProviderImages FromJToken(JToken item, GarvaTo.Internal.IMusicClientSettings settings = null)
         {
             if (item == null)
                 return null;

@@ -20,7 +20,7 @@ namespace GarvaTo.Private.Types.Payments
         /// <summary>
         /// Null input means the provider does not poll; missing numeric fields read as zero.
         /// </summary>
-        internal static PaymentProviderPolling FromJToken(JToken item, Internal.IMusicClientSettings settings = null)
+        internal static PaymentProviderPolling FromJToken(JToken item, GarvaTo.Internal.IMusicClientSettings settings = null)
         {
             if (item == null)
                 return null;

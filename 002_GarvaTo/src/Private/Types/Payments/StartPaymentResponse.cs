@@ -21,7 +21,7 @@ namespace GarvaTo.Private.Types.Payments
         /// Which properties are filled depends on "type"; callers must check Type before reading
         /// them.
         /// </summary>
-        internal static StartPaymentResponse FromDefaultJToken(JToken response, Internal.IMusicClientSettings settings)
+        internal static StartPaymentResponse FromDefaultJToken(JToken response, GarvaTo.Internal.IMusicClientSettings settings)
         {
             var result = new StartPaymentResponse();
 

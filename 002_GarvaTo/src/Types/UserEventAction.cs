@@ -11,12 +11,6 @@ namespace GarvaTo.Types
         Unknown = 0,
         AppStart,
         Like,
-        Play,
-        Navigate,
-        Search,
-        Buy,
-        Share,
-        Recommend,
-        Process
+        Play
     }
 }

@@ -3,16 +3,21 @@ namespace Example
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
     using System.Threading.Tasks;
     using Android.Content;
     using Android.Content.PM;
+    using GarvaTo;
     using GarvaTo.Features.Player;
     using GarvaTo.Player;
+    using GarvaTo.Private.Commands;
+    using GarvaTo.Private.Types.AnonAccount;
+    using GarvaTo.Types;
     using Un4seen.Bass;
 
     /// <summary>
     /// Runs the libraries' jobs from the command line:
-    ///   --media-url URL  --stored-file PATH  --native-lib-dir DIR
+    ///   --service URL  --media-url URL  --stored-file PATH  --native-lib-dir DIR
     /// </summary>
     public static class Program
     {
@@ -24,8 +29,47 @@ namespace Example
                 options[args[i]] = args[i + 1];
             }
 
+            if (options.ContainsKey("--service"))
+            {
+                await RunMusicClientAsync(options["--service"]);
+            }
+
             await RunPlayerAsync(options.GetValueOrDefault("--media-url"), options.GetValueOrDefault("--stored-file"), options.GetValueOrDefault("--native-lib-dir"));
             return 0;
+        }
+
+        /// <summary>
+        /// The music client's part: signs in anonymously, finds an artist, reads catalogue items and lyrics, and
+        /// streams a track's first media link through the player.
+        /// </summary>
+        private static async Task RunMusicClientAsync(string serviceUrl)
+        {
+            var auth = new MemoryAuth();
+            var client = new MusicClient(new ExampleSettings(serviceUrl, auth));
+            var token = await client.GetAnonAccountAsync(new AnonUserRequestParameters { DeviceId = "example-device" }, Scope.AnonAll);
+            if (!token.Succeeded)
+            {
+                Console.WriteLine("sign-in failed: {0} {1}", token.StatusCode, token.Error);
+                return;
+            }
+
+            auth.UserId = token.Result.UserId;
+            auth.Token = token.Result.AccessToken;
+            Console.WriteLine("signed in as {0}, token expires {1:u}", auth.UserId, token.Result.ExpiresUtc);
+
+            var artists = await client.MusicArtistSuggestionsAsync("lantern");
+            Console.WriteLine("artists for \"lantern\": {0}", string.Join(", ", artists.Result.Select(a => a.Id + " " + a.Name)));
+
+            var items = await client.GetCatalogueItemsAsync(new[] { artists.Result.Last().Id, "c1", "t1" });
+            Console.WriteLine("catalogue items: {0}", string.Join(", ", items.Result.Select(i => i.GetType().Name + " " + i.Name)));
+
+            var lyrics = await client.GetLyricsAsync("The Lanterns", "Lighthouse");
+            Console.WriteLine("lyrics of Lighthouse: {0}", lyrics.Result.Snippet);
+
+            var media = await client.GetMediaLinksAsync(new[] { "t1" }, SoundQuality.High);
+            var link = media.Result.Links.First().LinkUris.Values.First();
+            Console.WriteLine("media link of t1: {0}", link);
+            await ReadTrackAsync(new MediaPlayerDownloadHolder(null, null, null), "t1", link.ToString());
         }
 
         /// <summary>

@@ -95,11 +95,11 @@ namespace GarvaTo.Private.Commands.Custom
       // The external request gives the starting headers; the base class makes a new dictionary on
       // each read.
       var headers = this.ExternalRequest.RequestHeaders;
-      if (this.OAuth2 != null)
+      if (this.ExternalRequest.IsOAuth2 && this.OAuth2 != null)
       {
         var oAuth2Headers = await this.OAuth2.CreateHeadersAsync();
-        // OAuth2 headers are merged with the request's own headers. ToDictionary throws if a key
-        // appears in both, so a custom request must not set an OAuth2 header name itself.
+        // Only a request that is OAuth2 gets the user's OAuth2 headers, merged with its own headers.
+        // ToDictionary throws if a key appears in both, so such a request must not set an OAuth2 header name itself.
         headers = headers.Concat(oAuth2Headers).ToDictionary(x => x.Key, x => x.Value);
       }
 

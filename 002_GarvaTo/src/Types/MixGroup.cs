@@ -1,4 +1,3 @@
-using System;
 using GarvaTo.Internal;
 using Newtonsoft.Json.Linq;
 
@@ -19,16 +18,8 @@ namespace GarvaTo.Types
         /// </summary>
         public string Name { get; set; }
 
-        public Uri Thumb50Uri { get; set; }
-
-        public Uri Thumb100Uri { get; set; }
-
-        public Uri Thumb200Uri { get; set; }
-
-        public Uri Thumb320Uri { get; set; }
-
         /// <summary>
-        /// Reads "id", "name" and "thumbnails". A null token gives null.
+        /// Reads "id" and "name". A null token gives null.
         /// </summary>
         internal static MixGroup FromJToken(JToken item, IMusicClientSettings settings)
         {
@@ -37,17 +28,10 @@ namespace GarvaTo.Types
                 return null;
             }
 
-            Uri thumb50, thumb100, thumb200, thumb320;
-            MusicItem.ExtractThumbs(item["thumbnails"], out thumb50, out thumb100, out thumb200, out thumb320);
-
             return new MixGroup
             {
                 Id = item.Value<string>("id"),
-                Name = item.Value<string>("name"),
-                Thumb50Uri = thumb50,
-                Thumb100Uri = thumb100,
-                Thumb200Uri = thumb200,
-                Thumb320Uri = thumb320
+                Name = item.Value<string>("name")
             };
         }
 

@@ -8,7 +8,7 @@ namespace GarvaTo.MusicService
         /// <summary>Play sessions by id: {"name","seeds","options"?,"adparams"?} (adparams: an ads session).</summary>
         public Dictionary<string, JsonObject> PlaySessions { get; } = new Dictionary<string, JsonObject>();
 
-        /// <summary>Home screen items the user touched, by item id: when (UTC, whole milliseconds).</summary>
+        /// <summary>Home screen items the user touched, by item id: when (UTC, whole seconds).</summary>
         public Dictionary<string, DateTime> HomeTouches { get; } = new Dictionary<string, DateTime>();
     }
 }

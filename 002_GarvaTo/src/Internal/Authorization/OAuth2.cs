@@ -6,7 +6,7 @@ namespace GarvaTo.Internal.Authorization
     /// <summary>
     /// Builds the OAuth2 request headers from the caller's auth header data provider.
     /// </summary>
-    public sealed class OAuth2
+    internal sealed class OAuth2
     {
         private readonly IAuthHeaderDataProvider _provider;
 

@@ -17,7 +17,7 @@ namespace GarvaTo.Internal.Request
     /// <summary>
     /// Sends a command's request over HTTP and turns the reply into a raw response.
     /// </summary>
-    public sealed class ApiRequestHandler : IApiRequestHandler
+    internal sealed class ApiRequestHandler : IApiRequestHandler
     {
         private const string TimestampHeader = "X-GarvaTo-Timestamp";
 

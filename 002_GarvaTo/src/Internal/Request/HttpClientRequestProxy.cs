@@ -7,7 +7,7 @@ namespace GarvaTo.Internal.Request
     /// <summary>
     /// Sends a request with the given client.
     /// </summary>
-    public sealed class HttpClientRequestProxy : IHttpClientRequestProxy
+    internal sealed class HttpClientRequestProxy : IHttpClientRequestProxy
     {
         public Task<HttpResponseMessage> SendRequestAsync(HttpClient client, HttpRequestMessage request, CancellationToken activeCancellationToken)
         {

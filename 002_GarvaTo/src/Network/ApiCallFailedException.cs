@@ -11,12 +11,6 @@ namespace GarvaTo.Network
         public ApiCallFailedException(HttpStatusCode? statusCode)
             : base(string.Format("The service call failed with status {0}.", statusCode.HasValue ? ((int)statusCode.Value).ToString() : "none"))
         {
-            this.StatusCode = statusCode;
         }
-
-        /// <summary>
-        /// Gets the status of the reply, null when none came back
-        /// </summary>
-        public HttpStatusCode? StatusCode { get; private set; }
     }
 }

@@ -9,7 +9,7 @@ namespace GarvaTo.Types
     public class Artist : MusicItem
     {
         /// <summary>
-        /// Reads "id", "name" and "thumbnails". A null token gives null.
+        /// Reads "id" and "name". A null token gives null.
         /// </summary>
         internal static Artist FromJToken(JToken item, IMusicClientSettings settings)
         {
@@ -53,7 +53,7 @@ namespace GarvaTo.Types
         /// </summary>
         internal JToken ToJToken()
         {
-            return this.WriteCommonFields("musicartist", true);
+            return this.WriteCommonFields("musicartist");
         }
     }
 }

@@ -49,7 +49,7 @@ namespace GarvaTo.Types
         internal string ItemType { get; set; }
 
         /// <summary>
-        /// Reads "type", "id", "name", "thumbnails", "genres", "creators"."performers",
+        /// Reads "type", "id", "name", "genres", "creators"."performers",
         /// "takenfrom" and "playcount". A null token gives null.
         /// </summary>
         internal static Product FromJToken(JToken item, IMusicClientSettings settings)
@@ -107,7 +107,7 @@ namespace GarvaTo.Types
                 return new JObject(new JProperty("id", this.Id));
             }
 
-            JObject json = this.WriteCommonFields(this.ItemType, includeDetails);
+            JObject json = this.WriteCommonFields(this.ItemType);
             if (!includeDetails)
             {
                 return json;

@@ -61,9 +61,9 @@ namespace GarvaTo
         Task<Response<LyricsResponse>> GetLyricsAsync(string artist, string title, int? duration = null, string entityId = null, bool isSignedIn = false);
 
         /// <summary>
-        /// Gets an artist's tweets.
+        /// Gets an artist's tweets; a count of zero leaves the number to the service.
         /// </summary>
-        Task<ListResponse<Tweet>> GetTweetsForArtistAsync(string artistId, int totalCount);
+        Task<ListResponse<Tweet>> GetTweetsForArtistAsync(string artistId, int totalCount = 0);
 
         /// <summary>
         /// Gets gigs near a location, by search, artist or venue, between dates.

@@ -125,7 +125,7 @@ namespace GarvaTo
             return await command.InvokeAsync().ConfigureAwait(false);
         }
 
-        public async Task<ListResponse<Tweet>> GetTweetsForArtistAsync(string artistId, int totalCount)
+        public async Task<ListResponse<Tweet>> GetTweetsForArtistAsync(string artistId, int totalCount = 0)
         {
             var command = await this.PrepareAsync(new GetTweetsForArtistCommand { ArtistId = artistId, TotalCount = totalCount });
             return await command.InvokeAsync().ConfigureAwait(false);

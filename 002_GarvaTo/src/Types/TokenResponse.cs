@@ -9,8 +9,14 @@ namespace GarvaTo.Types
     /// </summary>
     public sealed class TokenResponse
     {
+        /// <summary>
+        /// Gets the access token to send as the user's bearer token.
+        /// </summary>
         public string AccessToken { get; private set; }
 
+        /// <summary>
+        /// Gets the token that gets a new access token when this one expires.
+        /// </summary>
         public string RefreshToken { get; private set; }
 
         /// <summary>
@@ -23,6 +29,9 @@ namespace GarvaTo.Types
         /// </summary>
         public string UserId { get; private set; }
 
+        /// <summary>
+        /// Reads "access_token", "refresh_token", "expires_in" (seconds from now) and "userid".
+        /// </summary>
         internal static TokenResponse FromJToken(JToken item, IMusicClientSettings settings)
         {
             return new TokenResponse

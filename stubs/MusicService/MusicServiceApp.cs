@@ -35,6 +35,7 @@ namespace GarvaTo.MusicService
             var app = builder.Build();
             app.Use(StripSegmentsAndCheckToken);
             app.UseRouting();
+            app.Use(CheckUserPath);
 
             foreach (var group in typeof(MusicServiceApp).Assembly.GetTypes().Where(t => t.IsAbstract && t.IsSealed && t.Name.EndsWith("Endpoints")))
             {
@@ -87,6 +88,15 @@ namespace GarvaTo.MusicService
             }
 
             return next();
+        }
+
+        /// <summary>Refuses (401) a users/{userId}/... path unless the bearer token is that user's; "-" (no user) is left to its handler.</summary>
+        private static Task CheckUserPath(HttpContext context, Func<Task> next)
+        {
+            var userId = context.GetRouteValue("userId") as string;
+            return userId == null || userId == "-" || context.RequestServices.GetRequiredService<UserStore>().UserFor(context, userId) != null
+                ? next()
+                : Reply.Error(401, "the bearer token is not this user's").ExecuteAsync(context);
         }
     }
 }

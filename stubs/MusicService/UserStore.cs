@@ -126,7 +126,7 @@ namespace GarvaTo.MusicService
             return this.UserOfAccessToken(BearerToken(context));
         }
 
-        /// <summary>The user for a users/{userId}/ path: the bearer's user when it is that user, else null (answer 401).</summary>
+        /// <summary>The user for a users/{userId}/ path: the bearer's user when it is that user, else null (MusicServiceApp answers 401).</summary>
         public UserState UserFor(HttpContext context, string userId)
         {
             var user = this.UserOf(context);

@@ -111,10 +111,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> Merge(string userId, HttpContext context, UserStore users)
         {
             var source = users.UserFor(context, userId);
-            if (source == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             var destination = users.UserOfAccessToken((string)body?["token"]);

@@ -19,7 +19,7 @@ namespace GarvaTo.MusicService.Endpoints
                 TransactionStatus(users.UserOf(context), transactionId));
             app.MapPost("/users/{userId}/payments", StartPayment);
             app.MapPost("/payments/providers/{provider}", CompletePayment);
-            app.MapPost("/users/{userId}/vouchers", RedeemVoucher);
+            app.MapPost("/users/{userId}/vouchers", (Delegate)RedeemVoucher); // as a Delegate, so that its IResult is executed
         }
 
         /// <summary>GET subscriptions/?type&amp;freetrialsonly: the offerings of that type ("unknown": all); 404 when none.</summary>
@@ -37,10 +37,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Subscriptions(string userId, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             lock (user)
             {
@@ -66,10 +62,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> Acquire(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var body = await context.ReadJsonAsync();
             var type = (string)body?["type"];
@@ -125,10 +117,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Cancel(string userId, string subscriptionId, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             lock (user)
             {
@@ -169,10 +157,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> StartPayment(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "startpayment" || string.IsNullOrEmpty((string)body["hash"]))
@@ -239,13 +223,8 @@ namespace GarvaTo.MusicService.Endpoints
         }
 
         /// <summary>POST users/{id}/vouchers/: {"type":"voucher","code","territory"}: never found (404); 400 without a code.</summary>
-        private static async Task<IResult> RedeemVoucher(string userId, HttpContext context, UserStore users)
+        private static async Task<IResult> RedeemVoucher(HttpContext context)
         {
-            if (users.UserFor(context, userId) == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
-
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "voucher" || string.IsNullOrEmpty((string)body["code"]))
             {

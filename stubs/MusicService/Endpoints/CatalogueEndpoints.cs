@@ -187,11 +187,6 @@ namespace GarvaTo.MusicService.Endpoints
         /// <summary>POST users/{userId}/links/ {"type":"linkdata","seeds":[...],"paramhash"?,"product"?}: 201 {"uri","id"}, remembered by id.</summary>
         private static async Task<IResult> ShareLink(string userId, HttpContext context, UserStore users)
         {
-            if (users.UserFor(context, userId) == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
-
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "linkdata" || body["seeds"] is not JsonArray { Count: > 0 })
             {

@@ -18,10 +18,6 @@ namespace GarvaTo.MusicService.Endpoints
             app.MapGet("/users/{userId}/products/{productId}", (string userId, string productId, HttpContext context, UserStore users, Catalogue catalogue) =>
             {
                 var user = users.UserFor(context, userId);
-                if (user == null)
-                {
-                    return Reply.Error(401, "the bearer token is not this user's");
-                }
 
                 lock (user)
                 {
@@ -39,10 +35,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Get(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             if ((string)context.Items[MusicServiceApp.VersionKey] != "2.x")
             {
@@ -73,10 +65,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> Change(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "collectionchanges" || body["items"] is not JsonArray changes)
@@ -124,10 +112,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> Upload(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "rawmediadata" || body["items"] is not JsonArray songs)
@@ -163,10 +147,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Products(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var categories = context.Request.Query["category"].Select(c => c == "album" ? "musiccollection" : "music" + c).ToList();
             var usage = context.Query("usagetype");

@@ -94,14 +94,10 @@ namespace GarvaTo.MusicService.Endpoints
             });
         }
 
-        /// <summary>Runs a handler for the bearer's own user (401 otherwise), who becomes known to the other gamers by id hash.</summary>
+        /// <summary>Runs a handler for the bearer's own user, who becomes known to the other gamers by id hash.</summary>
         private static IResult Do(string userId, HttpContext context, UserStore users, Func<UserState, ConcurrentDictionary<string, UserState>, IResult> handler)
         {
             var me = users.UserFor(context, userId);
-            if (me == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var gamers = Gamers.GetValue(users, _ => new ConcurrentDictionary<string, UserState>());
             gamers[Hash(me)] = me;

@@ -33,10 +33,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Inbox(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var read = context.Query("read");
             var start = Date(context.Query("startdate"));
@@ -119,10 +115,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult MarkSeen(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             if (context.Query("read") != "true")
             {
@@ -141,10 +133,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> RegisterPush(string userId, string deviceId, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var body = await context.ReadJsonAsync();
             if (body == null || !ClientTypes.Contains((string)body["clienttype"]) || !Uri.TryCreate((string)body["notificationtoken"], UriKind.Absolute, out _))
@@ -164,10 +152,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> RegisterDevice(string userId, string deviceId, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var body = await context.ReadJsonAsync();
             if (body == null)
@@ -224,10 +208,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult UserVariants(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var deviceId = context.Query("deviceid");
             lock (user)
@@ -259,10 +239,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Preferences(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var value = catalogue.Root["preferencedefaults"].DeepClone().AsObject();
             lock (user)
@@ -283,10 +259,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> UpdatePreference(string userId, string group, string name, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var value = (await context.ReadJsonAsync())?["value"];
             var defaults = catalogue.Root["preferencedefaults"][group];
@@ -397,13 +369,8 @@ namespace GarvaTo.MusicService.Endpoints
         /// type (any type for none or unspecified), banners only when they fit w x h, at most count (default 1); tracking links
         /// carry the platform, mix and opaque id.
         /// </summary>
-        private static IResult Ads(string userId, HttpContext context, UserStore users, Catalogue catalogue)
+        private static IResult Ads(HttpContext context, Catalogue catalogue)
         {
-            if (users.UserFor(context, userId) == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
-
             var type = context.Query("adtype");
             var width = context.QueryInt(int.MaxValue, "w");
             var height = context.QueryInt(int.MaxValue, "h");

@@ -109,10 +109,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> StartSession(string userId, HttpContext context, Catalogue catalogue, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync() ?? new JsonObject();
             var source = body;
@@ -156,10 +152,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Session(string userId, string sessionId, JsonObject update, HttpContext context, Catalogue catalogue, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             JsonObject session;
             lock (user)

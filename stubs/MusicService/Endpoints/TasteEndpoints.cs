@@ -24,10 +24,6 @@ namespace GarvaTo.MusicService.Endpoints
             app.MapDelete("/users/{userId}/relationships/{type}/{entityId}", (string userId, string type, string entityId, HttpContext context, UserStore users) =>
             {
                 var user = users.UserFor(context, userId);
-                if (user == null)
-                {
-                    return Reply.Error(401, "the bearer token is not this user's");
-                }
 
                 lock (user)
                 {
@@ -43,11 +39,6 @@ namespace GarvaTo.MusicService.Endpoints
         /// <summary>PUT .../relationships/{type}/{entityId} or POST .../relationships/{type}/?name: 201 (new) or 200 (renewed) with the relationship; 404 for an unknown artist.</summary>
         private static IResult Add(UserState user, string type, string artistId, HttpContext context, Catalogue catalogue)
         {
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
-
             if (artistId == null)
             {
                 return Reply.Error(404, "no such artist");
@@ -63,11 +54,6 @@ namespace GarvaTo.MusicService.Endpoints
         /// <summary>GET or HEAD of one relationship (by id, or by ?name): 200 (GET: with it), 404 when none, 400 for an unknown artist.</summary>
         private static IResult One(UserState user, string type, string artistId, HttpContext context, Catalogue catalogue)
         {
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
-
             var head = HttpMethods.IsHead(context.Request.Method);
             if (artistId == null)
             {
@@ -91,11 +77,6 @@ namespace GarvaTo.MusicService.Endpoints
         /// </summary>
         private static IResult List(UserState user, string[] types, HttpContext context, Catalogue catalogue)
         {
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
-
             var entityType = context.Query("entitytype");
             lock (user)
             {
@@ -119,10 +100,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult GenreRelationships(string userId, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             lock (user)
             {
@@ -136,10 +113,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> UpdateGenreRelationships(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             if (body == null || body.Any(g => !catalogue.Genres.ContainsKey(g.Key) || ((string)g.Value != "like" && (string)g.Value != "unknown")))
@@ -169,10 +142,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult FavouriteGenres(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             List<string> genres;
             lock (user)
@@ -190,10 +159,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> LikeArtists(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "idlist" || body["ids"] is not JsonArray ids || ids.Any(id => !catalogue.Artists.ContainsKey((string)id ?? string.Empty)))

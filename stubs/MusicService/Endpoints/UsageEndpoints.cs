@@ -28,7 +28,7 @@ namespace GarvaTo.MusicService.Endpoints
         /// </summary>
         private static async Task<IResult> History(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
-            var user = userId == "-" ? users.UserOf(context) : users.UserFor(context, userId);
+            var user = users.UserOf(context);
             if (user == null)
             {
                 return Reply.Error(401, "a token of this user is required");
@@ -85,10 +85,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult LogSession(string userId, string platform, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var now = DateTime.UtcNow;
             lock (user)

@@ -11,20 +11,11 @@ namespace GarvaTo.MusicService.Endpoints
             app.MapGet("/views/music/{platform}/{view}", (string view, HttpContext context, Catalogue catalogue, UserStore users) =>
                 View(view, context, catalogue, users.UserOf(context)));
             app.MapGet("/user/{userId}/views/music/{platform}/{view}", (string userId, string view, HttpContext context, Catalogue catalogue, UserStore users) =>
-            {
-                var user = users.UserFor(context, userId);
-                return user == null ? Reply.Error(401, "the bearer token is not this user's") : View(view, context, catalogue, user);
-            });
+                View(view, context, catalogue, users.UserFor(context, userId)));
             // GET 2.x/users/{uid}/view?territory&platform&mcc&mnc: the subscription view; 401 for another user, 404 without a store.
-            app.MapGet("/users/{userId}/view", (string userId, HttpContext context, Catalogue catalogue, UserStore users) =>
+            app.MapGet("/users/{userId}/view", (HttpContext context, Catalogue catalogue) =>
             {
-                if (users.UserFor(context, userId) == null)
-                {
-                    return Reply.Error(401, "the bearer token is not this user's");
-                }
-
                 var territory = Territory(catalogue, context.Query("territory")?.ToLowerInvariant(), null);
-
                 return territory == null ? Reply.Error(404, "no store in " + context.Query("territory")) : Reply.Of(Subscriptions(catalogue, territory, context.Query("platform")));
             });
         }

@@ -74,6 +74,12 @@ namespace GarvaTo.MusicService
             return this.Root[name] as JsonArray ?? new JsonArray();
         }
 
+        /// <summary>The id of the artist of that name (any case), or null.</summary>
+        public string ArtistByName(string name)
+        {
+            return this.Artists.Values.Where(a => string.Equals((string)a["name"], name, StringComparison.OrdinalIgnoreCase)).Select(a => (string)a["id"]).FirstOrDefault();
+        }
+
         /// <summary>The typed JSON of any catalogue id (artist, album or track), or null when unknown.</summary>
         public JsonObject ItemJson(string id, string baseUrl)
         {

@@ -53,7 +53,7 @@ namespace GarvaTo.MusicService
         }
     }
 
-    /// <summary>Request helpers: base URL, country segment, query values, JSON body.</summary>
+    /// <summary>Request helpers: base URL, country segment, query values, paging, ETag, JSON body.</summary>
     public static class Api
     {
         /// <summary>"http://host:port/" of the request, for links back to this service.</summary>
@@ -78,6 +78,25 @@ namespace GarvaTo.MusicService
         public static int QueryInt(this HttpContext context, int fallback, params string[] keys)
         {
             return int.TryParse(context.Query(keys), NumberStyles.Integer, CultureInfo.InvariantCulture, out var value) ? value : fallback;
+        }
+
+        /// <summary>The query value of the key read as a "yyyy-MM-dd" date, or null.</summary>
+        public static DateTime? QueryDate(this HttpContext context, string key)
+        {
+            return DateTime.TryParseExact(context.Query(key), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : null;
+        }
+
+        /// <summary>The "paging" object of a list reply.</summary>
+        public static JsonObject Paging(int total, int start)
+        {
+            return new JsonObject { ["total"] = total, ["startindex"] = start };
+        }
+
+        /// <summary>Sets the reply's ETag; true when the request's If-None-Match holds it (answer 304).</summary>
+        public static bool Unchanged(this HttpContext context, string etag)
+        {
+            context.Response.Headers.ETag = etag;
+            return ((string)context.Request.Headers.IfNoneMatch ?? string.Empty).Trim('"', ' ') == etag;
         }
 
         /// <summary>The query keys that a page size may come under (the client's paging names).</summary>

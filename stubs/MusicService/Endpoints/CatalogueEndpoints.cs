@@ -119,8 +119,8 @@ namespace GarvaTo.MusicService.Endpoints
             var artist = context.Query("artist");
             var creatorId = context.Query("creatorid");
             var venueId = context.Query("venueid");
-            var start = Date(context.Query("startdate"));
-            var end = Date(context.Query("enddate"));
+            var start = context.QueryDate("startdate");
+            var end = context.QueryDate("enddate");
             var nearOnly = context.Query("filterby") != null || (q ?? artist ?? creatorId ?? venueId) == null;
 
             var gigs = catalogue.Gigs.Keys.Select(id => GigJson(catalogue, id, location))
@@ -139,11 +139,6 @@ namespace GarvaTo.MusicService.Endpoints
             static string Text(JsonObject gig)
             {
                 return (string)gig["name"] + " " + (string)gig["venue"]["name"] + " " + (string)gig["venue"]["city"] + " " + string.Join(" ", gig["performers"].AsArray().Select(p => (string)p["name"]));
-            }
-
-            static DateTime? Date(string value)
-            {
-                return DateTime.TryParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : null;
             }
         }
 
@@ -201,7 +196,7 @@ namespace GarvaTo.MusicService.Endpoints
         }
 
         /// <summary>A gig with its venue (and the distance from the location when given) and performers, or null.</summary>
-        private static JsonObject GigJson(Catalogue catalogue, string id, double[] location)
+        internal static JsonObject GigJson(Catalogue catalogue, string id, double[] location)
         {
             if (!catalogue.Gigs.TryGetValue(id, out var gig) || !catalogue.Venues.TryGetValue((string)gig["venue"], out var venueData))
             {

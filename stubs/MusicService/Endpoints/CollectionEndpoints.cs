@@ -43,9 +43,7 @@ namespace GarvaTo.MusicService.Endpoints
 
             lock (user)
             {
-                var etag = ETag(user);
-                context.Response.Headers.ETag = etag;
-                if (((string)context.Request.Headers.IfNoneMatch ?? string.Empty).Trim('"', ' ') == etag)
+                if (context.Unchanged(ETag(user)))
                 {
                     return Reply.Status(304);
                 }
@@ -57,7 +55,7 @@ namespace GarvaTo.MusicService.Endpoints
 
                 var fat = ((string)context.Request.Headers.Accept ?? string.Empty).Contains(FatType);
                 var items = user.Collection.Select(id => (JsonNode)(fat ? catalogue.ItemJson(id, context.BaseUrl()) : new JsonObject { ["id"] = id }));
-                return Reply.Of(new JsonObject { ["items"] = new JsonArray(items.ToArray()), ["paging"] = Paging(user.Collection.Count, 0) }, 200, fat ? FatType : Reply.Json);
+                return Reply.Of(new JsonObject { ["items"] = new JsonArray(items.ToArray()), ["paging"] = Api.Paging(user.Collection.Count, 0) }, 200, fat ? FatType : Reply.Json);
             }
         }
 
@@ -174,7 +172,7 @@ namespace GarvaTo.MusicService.Endpoints
 
             var start = context.QueryInt(0, "startindex");
             var page = ordered.Skip(start).Take(context.QueryInt(10, Api.CountKeys)).Select(p => (JsonNode)p);
-            return Reply.Of(new JsonObject { ["items"] = new JsonArray(page.ToArray()), ["paging"] = Paging(products.Count, start) });
+            return Reply.Of(new JsonObject { ["items"] = new JsonArray(page.ToArray()), ["paging"] = Api.Paging(products.Count, start) });
         }
 
         /// <summary>The catalogue product with its usage history (when added; no redownloads).</summary>
@@ -195,11 +193,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static string ETag(UserState user)
         {
             return Catalogue.ParameterHash(new JsonArray(user.Collection.Select(id => (JsonNode)id).ToArray()));
-        }
-
-        internal static JsonObject Paging(int total, int start)
-        {
-            return new JsonObject { ["total"] = total, ["startindex"] = start };
         }
     }
 }

@@ -35,8 +35,8 @@ namespace GarvaTo.MusicService.Endpoints
             var user = users.UserFor(context, userId);
 
             var read = context.Query("read");
-            var start = Date(context.Query("startdate"));
-            var end = Date(context.Query("enddate"));
+            var start = context.QueryDate("startdate");
+            var end = context.QueryDate("enddate");
             List<JsonObject> messages;
             lock (user)
             {
@@ -55,7 +55,7 @@ namespace GarvaTo.MusicService.Endpoints
             return Reply.Of(new JsonObject
             {
                 ["items"] = new JsonArray(page.Select(m => (JsonNode)m).ToArray()),
-                ["paging"] = new JsonObject { ["total"] = filtered.Count, ["startindex"] = startIndex },
+                ["paging"] = Api.Paging(filtered.Count, startIndex),
             });
         }
 
@@ -82,17 +82,9 @@ namespace GarvaTo.MusicService.Endpoints
             {
                 json["subject"] = catalogue.ProductJson(subjectId, baseUrl);
             }
-            else if (subjectType == "event" && catalogue.Gigs.TryGetValue(subjectId, out var gig))
+            else if (subjectType == "event" && CatalogueEndpoints.GigJson(catalogue, subjectId, null) is JsonObject gig)
             {
-                var startTime = DateTime.Today.AddDays((int)gig["days"]).Add(TimeSpan.Parse((string)gig["time"], CultureInfo.InvariantCulture));
-                json["subject"] = new JsonObject
-                {
-                    ["type"] = "event",
-                    ["id"] = subjectId,
-                    ["name"] = (string)gig["name"],
-                    ["starttime"] = startTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture),
-                    ["hastickets"] = (bool?)gig["hastickets"] ?? false,
-                };
+                json["subject"] = gig;
             }
             else if (subjectType != null)
             {
@@ -324,8 +316,7 @@ namespace GarvaTo.MusicService.Endpoints
                 return Reply.Error(404, "no playlist", PlaylistType);
             }
 
-            context.Response.Headers.ETag = etag;
-            if (((string)context.Request.Headers.IfNoneMatch ?? string.Empty).Trim('"') == etag)
+            if (context.Unchanged(etag))
             {
                 return Reply.Status(304);
             }
@@ -393,11 +384,6 @@ namespace GarvaTo.MusicService.Endpoints
                     };
                 });
             return Reply.Of(new JsonObject { ["ads"] = new JsonArray(ads.ToArray()) }, 200, AdListType);
-        }
-
-        private static DateTime? Date(string value)
-        {
-            return DateTime.TryParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : null;
         }
     }
 }

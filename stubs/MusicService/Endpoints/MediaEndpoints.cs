@@ -11,8 +11,6 @@ namespace GarvaTo.MusicService.Endpoints
         /// <summary>Length of every generated stream.</summary>
         public const int StreamLength = 256 * 1024;
 
-        /// <summary>How long a media link stays valid.</summary>
-        private static readonly TimeSpan LinkLifetime = TimeSpan.FromHours(1);
 
         private static readonly string[] Profiles = { "low", "mid", "high", "clip" };
         private static readonly ConcurrentDictionary<string, byte[]> Streams = new ConcurrentDictionary<string, byte[]>();
@@ -21,6 +19,12 @@ namespace GarvaTo.MusicService.Endpoints
         {
             app.MapPost("/media", Links);
             app.MapMethods("/media/{file}", new[] { "GET", "HEAD" }, Stream);
+        }
+
+        /// <summary>A media link of a track on this service, valid for an hour: {base}media/{id}.mp3?profile=..&amp;expires=unix seconds.</summary>
+        internal static string Link(string baseUrl, string trackId, string profile)
+        {
+            return baseUrl + "media/" + Uri.EscapeDataString(trackId) + ".mp3?profile=" + profile + "&expires=" + DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds();
         }
 
         /// <summary>The placeholder bytes of a track: deterministic, derived from the id only.</summary>
@@ -62,14 +66,13 @@ namespace GarvaTo.MusicService.Endpoints
 
             var asked = (body["profiles"] as JsonArray ?? new JsonArray()).Select(p => (string)p).ToList();
             var profiles = Profiles.Where(p => asked.Contains(p) && !(p == "clip" && asked.Contains("low"))).DefaultIfEmpty("low").ToList();
-            var expires = DateTimeOffset.UtcNow.Add(LinkLifetime).ToUnixTimeSeconds();
             var found = items.Select(i => (string)i?["id"]).Where(id => id != null && catalogue.Tracks.ContainsKey(id)).Select(id => (JsonNode)new JsonObject
             {
                 ["id"] = id,
                 ["links"] = new JsonArray(profiles.Select(p => (JsonNode)new JsonObject
                 {
                     ["rel"] = "http://links.service.example/rel/media/" + p,
-                    ["href"] = context.BaseUrl() + "media/" + Uri.EscapeDataString(id) + ".mp3?profile=" + p + "&expires=" + expires,
+                    ["href"] = Link(context.BaseUrl(), id, p),
                 }).ToArray()),
             });
             return Reply.Of(new JsonObject { ["items"] = new JsonArray(found.ToArray()) });

@@ -25,12 +25,6 @@ namespace GarvaTo.MusicService.Endpoints
                 Session(userId, sessionId, await context.ReadJsonAsync() ?? new JsonObject(), context, catalogue, users));
         }
 
-        /// <summary>The id of the artist of that name (any case), or null.</summary>
-        internal static string ArtistByName(Catalogue catalogue, string name)
-        {
-            return catalogue.Artists.Values.Where(a => string.Equals((string)a["name"], name, StringComparison.OrdinalIgnoreCase)).Select(a => (string)a["id"]).FirstOrDefault();
-        }
-
         /// <summary>The artists that seeds name: artistid, artistname, and the seeds of a mixid's mix.</summary>
         internal static List<string> SeedArtists(Catalogue catalogue, JsonArray seeds)
         {
@@ -44,7 +38,7 @@ namespace GarvaTo.MusicService.Endpoints
                         found.Add(catalogue.Artists.ContainsKey(id ?? string.Empty) ? id : null);
                         break;
                     case "artistname":
-                        found.Add(ArtistByName(catalogue, (string)seed["name"]));
+                        found.Add(catalogue.ArtistByName((string)seed["name"]));
                         break;
                     case "mixid":
                         found.AddRange(catalogue.Mixes.TryGetValue(id ?? string.Empty, out var mix) ? SeedArtists(catalogue, mix["seeds"] as JsonArray) : new List<string>());
@@ -69,7 +63,7 @@ namespace GarvaTo.MusicService.Endpoints
             return Reply.Of(new JsonObject
             {
                 ["items"] = new JsonArray(page.ToArray()),
-                ["paging"] = new JsonObject { ["total"] = ids.Count, ["startindex"] = start },
+                ["paging"] = Api.Paging(ids.Count, start),
             });
         }
 
@@ -82,7 +76,7 @@ namespace GarvaTo.MusicService.Endpoints
                 return Reply.Error(400, "artist required");
             }
 
-            var artists = names.Select(n => ArtistByName(catalogue, n)).Where(a => a != null).Distinct().ToList();
+            var artists = names.Select(catalogue.ArtistByName).Where(a => a != null).Distinct().ToList();
             if (artists.Count == 0)
             {
                 return Reply.Error(404, "no artist named " + string.Join(", ", names));
@@ -202,7 +196,6 @@ namespace GarvaTo.MusicService.Endpoints
             var pageSize = Math.Max(1, context.QueryInt(10, Api.CountKeys));
             var asked = context.Request.Query["quality"].ToList();
             var profile = Qualities.FirstOrDefault(asked.Contains) ?? "low";
-            var expires = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds();
             var items = new JsonArray();
             var ads = catalogue.Section("sessionads");
             if (session["adparams"] is JsonObject adParams && ads.Count > 0)
@@ -220,7 +213,7 @@ namespace GarvaTo.MusicService.Endpoints
             {
                 var trackId = playlist[(int)(((long)step * pageSize + i) % playlist.Count)];
                 var track = catalogue.ProductJson(trackId, baseUrl);
-                track["standardsource"] = baseUrl + "media/" + Uri.EscapeDataString(trackId) + ".mp3?profile=" + profile + "&expires=" + expires;
+                track["standardsource"] = MediaEndpoints.Link(baseUrl, trackId, profile);
                 items.Add(track);
             }
 

@@ -12,12 +12,12 @@ namespace GarvaTo.MusicService.Endpoints
             app.MapPut("/users/{userId}/relationships/{type}/{entityId}", (string userId, string type, string entityId, HttpContext context, UserStore users, Catalogue catalogue) =>
                 Add(users.UserFor(context, userId), type, catalogue.Artists.ContainsKey(entityId) ? entityId : null, context, catalogue));
             app.MapPost("/users/{userId}/relationships/{type}", (string userId, string type, HttpContext context, UserStore users, Catalogue catalogue) =>
-                Add(users.UserFor(context, userId), type, ArtistNamed(catalogue, context.Query("name")), context, catalogue));
+                Add(users.UserFor(context, userId), type, catalogue.ArtistByName(context.Query("name")), context, catalogue));
             app.MapMethods("/users/{userId}/relationships/{type}/{entityId}", new[] { "GET", "HEAD" }, (string userId, string type, string entityId, HttpContext context, UserStore users, Catalogue catalogue) =>
                 One(users.UserFor(context, userId), type, catalogue.Artists.ContainsKey(entityId) ? entityId : null, context, catalogue));
             app.MapMethods("/users/{userId}/relationships/{type}", new[] { "GET", "HEAD" }, (string userId, string type, HttpContext context, UserStore users, Catalogue catalogue) =>
                 context.Query("name") != null
-                    ? One(users.UserFor(context, userId), type, ArtistNamed(catalogue, context.Query("name")), context, catalogue)
+                    ? One(users.UserFor(context, userId), type, catalogue.ArtistByName(context.Query("name")), context, catalogue)
                     : List(users.UserFor(context, userId), new[] { type }, context, catalogue));
             app.MapGet("/users/{userId}/relationships", (string userId, HttpContext context, UserStore users, Catalogue catalogue) =>
                 List(users.UserFor(context, userId), context.Request.Query["relationtype"].ToArray(), context, catalogue));
@@ -92,7 +92,7 @@ namespace GarvaTo.MusicService.Endpoints
                 var start = context.QueryInt(0, "startindex");
                 var page = artists.Skip(start).Take(context.QueryInt(10, Api.CountKeys))
                     .Select(a => (JsonNode)RelationshipJson(user, a, relations.Where(r => r.Key.EndsWith("/" + a)).Select(r => r.Key.Split('/')[0]), context, catalogue));
-                return Reply.Of(new JsonObject { ["items"] = new JsonArray(page.ToArray()), ["paging"] = CollectionEndpoints.Paging(artists.Count, start) });
+                return Reply.Of(new JsonObject { ["items"] = new JsonArray(page.ToArray()), ["paging"] = Api.Paging(artists.Count, start) });
             }
         }
 
@@ -195,11 +195,6 @@ namespace GarvaTo.MusicService.Endpoints
             }
 
             return new JsonObject { ["territory"] = context.Country(), ["subject"] = catalogue.ArtistJson(artistId, context.BaseUrl()), ["relationtypes"] = relations };
-        }
-
-        private static string ArtistNamed(Catalogue catalogue, string name)
-        {
-            return catalogue.Artists.Values.Where(a => string.Equals((string)a["name"], name, StringComparison.OrdinalIgnoreCase)).Select(a => (string)a["id"]).FirstOrDefault();
         }
 
         private static string Now()

@@ -57,7 +57,7 @@ namespace GarvaTo.MusicService.Endpoints
                 case "artist":
                 case "premiumartist":
                     var id = context.Query("id");
-                    var artist = id != null ? new[] { id, "a" + id }.FirstOrDefault(catalogue.Artists.ContainsKey) : RadioEndpoints.ArtistByName(catalogue, context.Query("name"));
+                    var artist = id != null ? new[] { id, "a" + id }.FirstOrDefault(catalogue.Artists.ContainsKey) : catalogue.ArtistByName(context.Query("name"));
                     if (artist == null)
                     {
                         return Reply.Error(404, "no artist " + (id ?? context.Query("name")));

@@ -22,14 +22,7 @@ namespace GarvaTo.MusicService
         /// <summary>"anonymous" or the sign-in provider's name.</summary>
         public string Provider { get; }
 
-        public string Name { get; set; }
-
-        public string Email { get; set; }
-
-        public string Locale { get; set; } = "en-gb";
-
-        /// <summary>The user this account was merged into, or null.</summary>
-        public string MergedInto { get; set; }
+        public string Locale { get; } = "en-gb";
 
         /// <summary>Relationships by "{type}/{entity id}" (favourite, unfavourite...), as JSON replies hold them.</summary>
         public Dictionary<string, JsonObject> Relationships { get; } = new Dictionary<string, JsonObject>();
@@ -59,12 +52,6 @@ namespace GarvaTo.MusicService
 
         /// <summary>Sharing links by id: the link data that was posted.</summary>
         public ConcurrentDictionary<string, JsonObject> Links { get; } = new ConcurrentDictionary<string, JsonObject>();
-
-        /// <summary>Authorization codes issued by authorize/complete, by code: the user they sign in.</summary>
-        public ConcurrentDictionary<string, string> AuthorizationCodes { get; } = new ConcurrentDictionary<string, string>();
-
-        /// <summary>Users signed in through a provider, by "{provider}:{provider token or code}".</summary>
-        public ConcurrentDictionary<string, string> ProviderAccounts { get; } = new ConcurrentDictionary<string, string>();
 
         /// <summary>Client logs received (logs/).</summary>
         public ConcurrentQueue<JsonNode> ClientLogs { get; } = new ConcurrentQueue<JsonNode>();
@@ -106,12 +93,6 @@ namespace GarvaTo.MusicService
         public UserState UserOfRefreshToken(string refreshToken)
         {
             return refreshToken != null && this.refreshTokens.TryGetValue(refreshToken, out var id) ? this.Find(id) : null;
-        }
-
-        /// <summary>True when the service issued this access token (user or client token).</summary>
-        public bool IsIssued(string accessToken)
-        {
-            return accessToken != null && this.accessTokens.ContainsKey(accessToken);
         }
 
         /// <summary>The user of an access token, or null (unknown token or client token).</summary>

@@ -17,11 +17,11 @@ namespace GarvaTo.MusicService.Endpoints
             app.MapGet("/me", (HttpContext context, UserStore users) =>
             {
                 var user = users.UserOf(context);
-                return user == null ? Reply.Error(401, "a user token is required") : Reply.Of(Profile(user, context.BaseUrl()));
+                return user == null ? Reply.Error(401, "a user token is required") : Reply.Of(Profile(user));
             });
         }
 
-        /// <summary>POST 1.x/token/: anonid (new user, or the user of a sent refresh_token), refresh_token, client_credentials, authorization_code.</summary>
+        /// <summary>POST 1.x/token/: anonid (new user, or the user of a sent refresh_token), refresh_token, client_credentials.</summary>
         private static async Task<IResult> Token(HttpContext context, UserStore users)
         {
             if (!((string)context.Request.Headers.Authorization ?? string.Empty).StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
@@ -49,13 +49,6 @@ namespace GarvaTo.MusicService.Endpoints
                     }
 
                     break;
-                case "authorization_code":
-                    if (!users.AuthorizationCodes.TryRemove((string)form["code"] ?? string.Empty, out var userId) || (user = users.Find(userId)) == null)
-                    {
-                        return Reply.Error(400, "invalid_grant");
-                    }
-
-                    break;
                 case "client_credentials":
                     return Reply.Of(new JsonObject { ["access_token"] = users.IssueAccessToken(null), ["token_type"] = "Bearer", ["expires_in"] = ExpiresIn });
                 default:
@@ -74,9 +67,9 @@ namespace GarvaTo.MusicService.Endpoints
 
         /// <summary>
         /// GET 1.x/authorize/providers/{provider}/complete?state&amp;token|code&amp;redirected: 302 to a Location that
-        /// carries a new authorization code (for the provider user of that token or code) or error/error_description.
+        /// carries a new authorization code for a known provider, or error/error_description.
         /// </summary>
-        private static IResult Complete(string provider, HttpContext context, UserStore users, Catalogue catalogue)
+        private static IResult Complete(string provider, HttpContext context, Catalogue catalogue)
         {
             var state = context.Query("state");
             var credential = context.Query("token", "code");
@@ -91,11 +84,7 @@ namespace GarvaTo.MusicService.Endpoints
             }
             else
             {
-                var key = provider.ToLowerInvariant() + ":" + credential;
-                var userId = users.ProviderAccounts.GetOrAdd(key, _ => users.CreateUser(provider.ToLowerInvariant()).Id);
-                var code = UserStore.NewId();
-                users.AuthorizationCodes[code] = userId;
-                query = "code=" + code;
+                query = "code=" + UserStore.NewId();
             }
 
             query += "&state=" + Uri.EscapeDataString(state ?? string.Empty);
@@ -134,30 +123,15 @@ namespace GarvaTo.MusicService.Endpoints
                         destination.Relationships.TryAdd(relationship.Key, (JsonObject)relationship.Value.DeepClone());
                     }
 
-                    source.MergedInto = destination.Id;
                 }
             }
 
             return Reply.Status(202);
         }
 
-        private static JsonObject Profile(UserState user, string baseUrl)
+        private static JsonObject Profile(UserState user)
         {
-            var profile = new JsonObject
-            {
-                ["userid"] = user.Id,
-                ["name"] = user.Name ?? (user.Provider == "anonymous" ? null : user.Provider + " user " + user.Id.Substring(1, 4)),
-                ["locale"] = user.Locale,
-                ["provider"] = user.Provider,
-            };
-            if (user.Provider != "anonymous")
-            {
-                profile["image"] = baseUrl + "images/" + user.Id + "/200x200.jpg";
-                profile["email"] = user.Email;
-                profile["crm"] = false;
-            }
-
-            return profile;
+            return new JsonObject { ["userid"] = user.Id, ["locale"] = user.Locale, ["provider"] = user.Provider };
         }
     }
 }

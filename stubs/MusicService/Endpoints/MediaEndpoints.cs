@@ -9,7 +9,7 @@ namespace GarvaTo.MusicService.Endpoints
     public static class MediaEndpoints
     {
         /// <summary>Length of every generated stream.</summary>
-        public const int StreamLength = 256 * 1024;
+        private const int StreamLength = 256 * 1024;
 
 
         private static readonly string[] Profiles = { "low", "mid", "high", "clip" };
@@ -18,7 +18,7 @@ namespace GarvaTo.MusicService.Endpoints
         public static void Map(WebApplication app)
         {
             app.MapPost("/media", Links);
-            app.MapMethods("/media/{file}", new[] { "GET", "HEAD" }, Stream);
+            app.MapGet("/media/{file}", Stream);
         }
 
         /// <summary>A media link of a track on this service, valid for an hour: {base}media/{id}.mp3?profile=..&amp;expires=unix seconds.</summary>
@@ -28,7 +28,7 @@ namespace GarvaTo.MusicService.Endpoints
         }
 
         /// <summary>The placeholder bytes of a track: deterministic, derived from the id only.</summary>
-        public static byte[] StreamBytes(string trackId)
+        private static byte[] StreamBytes(string trackId)
         {
             return Streams.GetOrAdd(trackId, id =>
             {
@@ -79,8 +79,8 @@ namespace GarvaTo.MusicService.Endpoints
         }
 
         /// <summary>
-        /// GET/HEAD media/{trackId}.mp3[?expires=unix seconds]: 403 once expired, 404 for an unknown track, 200 with
-        /// the whole stream, or 206 + Content-Range for "Range: bytes=a-b" (a-, -n too), 416 when out of range.
+        /// GET media/{trackId}.mp3[?expires=unix seconds]: 403 once expired, 404 for an unknown track, 200 with
+        /// the whole stream, or 206 + Content-Range for "Range: bytes=a-b" (or a-), 416 when out of range.
         /// </summary>
         private static async Task Stream(string file, HttpContext context, Catalogue catalogue)
         {
@@ -105,18 +105,10 @@ namespace GarvaTo.MusicService.Endpoints
             if (!string.IsNullOrEmpty(range))
             {
                 var spec = range.StartsWith("bytes=", StringComparison.OrdinalIgnoreCase) ? range.Substring(6).Split(',')[0].Trim().Split('-') : null;
-                var ok = spec != null && spec.Length == 2;
-                if (ok && spec[0].Length == 0)
-                {
-                    ok = long.TryParse(spec[1], NumberStyles.None, CultureInfo.InvariantCulture, out var suffix) && suffix > 0;
-                    from = Math.Max(0, bytes.Length - suffix);
-                }
-                else if (ok)
-                {
-                    ok = long.TryParse(spec[0], NumberStyles.None, CultureInfo.InvariantCulture, out from)
-                        && (spec[1].Length == 0 || long.TryParse(spec[1], NumberStyles.None, CultureInfo.InvariantCulture, out to));
-                    to = Math.Min(to, bytes.Length - 1);
-                }
+                var ok = spec != null && spec.Length == 2
+                    && long.TryParse(spec[0], NumberStyles.None, CultureInfo.InvariantCulture, out from)
+                    && (spec[1].Length == 0 || long.TryParse(spec[1], NumberStyles.None, CultureInfo.InvariantCulture, out to));
+                to = Math.Min(to, bytes.Length - 1);
 
                 if (!ok || from > to)
                 {
@@ -131,10 +123,7 @@ namespace GarvaTo.MusicService.Endpoints
 
             response.ContentType = "audio/mpeg";
             response.ContentLength = to - from + 1;
-            if (!HttpMethods.IsHead(context.Request.Method))
-            {
-                await response.Body.WriteAsync(bytes.AsMemory((int)from, (int)(to - from + 1)));
-            }
+            await response.Body.WriteAsync(bytes.AsMemory((int)from, (int)(to - from + 1)));
         }
     }
 }

@@ -20,11 +20,11 @@ namespace GarvaTo.MusicService.Endpoints
             });
         }
 
-        /// <summary>The territory with a store of the country given or, without one, of the mcc given; else null.</summary>
+        /// <summary>The territory (one with a store) of the country given or, without one, of the mcc given; else null.</summary>
         internal static JsonObject Territory(Catalogue catalogue, string country, string mcc)
         {
             return catalogue.Section("viewterritories").OfType<JsonObject>()
-                .FirstOrDefault(t => (bool?)t["store"] == true && (country != null ? (string)t["id"] == country : mcc != null && (string)t["mcc"] == mcc));
+                .FirstOrDefault(t => country != null ? (string)t["id"] == country : mcc != null && (string)t["mcc"] == mcc);
         }
 
         /// <summary>

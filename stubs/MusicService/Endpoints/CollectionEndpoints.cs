@@ -18,10 +18,6 @@ namespace GarvaTo.MusicService.Endpoints
             app.MapGet("/users/{userId}/products/{productId}", (string userId, string productId, HttpContext context, UserStore users, Catalogue catalogue) =>
             {
                 var user = users.UserFor(context, userId);
-                if (user == null)
-                {
-                    return Reply.Error(401, "the bearer token is not this user's");
-                }
 
                 lock (user)
                 {
@@ -39,10 +35,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Get(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             if ((string)context.Items[MusicServiceApp.VersionKey] != "2.x")
             {
@@ -51,9 +43,7 @@ namespace GarvaTo.MusicService.Endpoints
 
             lock (user)
             {
-                var etag = ETag(user);
-                context.Response.Headers.ETag = etag;
-                if (((string)context.Request.Headers.IfNoneMatch ?? string.Empty).Trim('"', ' ') == etag)
+                if (context.Unchanged(ETag(user)))
                 {
                     return Reply.Status(304);
                 }
@@ -65,7 +55,7 @@ namespace GarvaTo.MusicService.Endpoints
 
                 var fat = ((string)context.Request.Headers.Accept ?? string.Empty).Contains(FatType);
                 var items = user.Collection.Select(id => (JsonNode)(fat ? catalogue.ItemJson(id, context.BaseUrl()) : new JsonObject { ["id"] = id }));
-                return Reply.Of(new JsonObject { ["items"] = new JsonArray(items.ToArray()), ["paging"] = Paging(user.Collection.Count, 0) }, 200, fat ? FatType : Reply.Json);
+                return Reply.Of(new JsonObject { ["items"] = new JsonArray(items.ToArray()), ["paging"] = Api.Paging(user.Collection.Count, 0) }, 200, fat ? FatType : Reply.Json);
             }
         }
 
@@ -73,10 +63,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> Change(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "collectionchanges" || body["items"] is not JsonArray changes)
@@ -124,10 +110,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> Upload(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "rawmediadata" || body["items"] is not JsonArray songs)
@@ -163,10 +145,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Products(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var categories = context.Request.Query["category"].Select(c => c == "album" ? "musiccollection" : "music" + c).ToList();
             var usage = context.Query("usagetype");
@@ -194,7 +172,7 @@ namespace GarvaTo.MusicService.Endpoints
 
             var start = context.QueryInt(0, "startindex");
             var page = ordered.Skip(start).Take(context.QueryInt(10, Api.CountKeys)).Select(p => (JsonNode)p);
-            return Reply.Of(new JsonObject { ["items"] = new JsonArray(page.ToArray()), ["paging"] = Paging(products.Count, start) });
+            return Reply.Of(new JsonObject { ["items"] = new JsonArray(page.ToArray()), ["paging"] = Api.Paging(products.Count, start) });
         }
 
         /// <summary>The catalogue product with its usage history (when added; no redownloads).</summary>
@@ -215,11 +193,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static string ETag(UserState user)
         {
             return Catalogue.ParameterHash(new JsonArray(user.Collection.Select(id => (JsonNode)id).ToArray()));
-        }
-
-        internal static JsonObject Paging(int total, int start)
-        {
-            return new JsonObject { ["total"] = total, ["startindex"] = start };
         }
     }
 }

@@ -33,14 +33,10 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Inbox(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var read = context.Query("read");
-            var start = Date(context.Query("startdate"));
-            var end = Date(context.Query("enddate"));
+            var start = context.QueryDate("startdate");
+            var end = context.QueryDate("enddate");
             List<JsonObject> messages;
             lock (user)
             {
@@ -59,7 +55,7 @@ namespace GarvaTo.MusicService.Endpoints
             return Reply.Of(new JsonObject
             {
                 ["items"] = new JsonArray(page.Select(m => (JsonNode)m).ToArray()),
-                ["paging"] = new JsonObject { ["total"] = filtered.Count, ["startindex"] = startIndex },
+                ["paging"] = Api.Paging(filtered.Count, startIndex),
             });
         }
 
@@ -86,17 +82,9 @@ namespace GarvaTo.MusicService.Endpoints
             {
                 json["subject"] = catalogue.ProductJson(subjectId, baseUrl);
             }
-            else if (subjectType == "event" && catalogue.Gigs.TryGetValue(subjectId, out var gig))
+            else if (subjectType == "event" && CatalogueEndpoints.GigJson(catalogue, subjectId, null) is JsonObject gig)
             {
-                var startTime = DateTime.Today.AddDays((int)gig["days"]).Add(TimeSpan.Parse((string)gig["time"], CultureInfo.InvariantCulture));
-                json["subject"] = new JsonObject
-                {
-                    ["type"] = "event",
-                    ["id"] = subjectId,
-                    ["name"] = (string)gig["name"],
-                    ["starttime"] = startTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture),
-                    ["hastickets"] = (bool?)gig["hastickets"] ?? false,
-                };
+                json["subject"] = gig;
             }
             else if (subjectType != null)
             {
@@ -119,10 +107,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult MarkSeen(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             if (context.Query("read") != "true")
             {
@@ -141,10 +125,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> RegisterPush(string userId, string deviceId, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var body = await context.ReadJsonAsync();
             if (body == null || !ClientTypes.Contains((string)body["clienttype"]) || !Uri.TryCreate((string)body["notificationtoken"], UriKind.Absolute, out _))
@@ -164,10 +144,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> RegisterDevice(string userId, string deviceId, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var body = await context.ReadJsonAsync();
             if (body == null)
@@ -224,10 +200,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult UserVariants(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var deviceId = context.Query("deviceid");
             lock (user)
@@ -259,10 +231,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult Preferences(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var value = catalogue.Root["preferencedefaults"].DeepClone().AsObject();
             lock (user)
@@ -283,10 +251,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> UpdatePreference(string userId, string group, string name, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
 
             var value = (await context.ReadJsonAsync())?["value"];
             var defaults = catalogue.Root["preferencedefaults"][group];
@@ -352,8 +316,7 @@ namespace GarvaTo.MusicService.Endpoints
                 return Reply.Error(404, "no playlist", PlaylistType);
             }
 
-            context.Response.Headers.ETag = etag;
-            if (((string)context.Request.Headers.IfNoneMatch ?? string.Empty).Trim('"') == etag)
+            if (context.Unchanged(etag))
             {
                 return Reply.Status(304);
             }
@@ -397,13 +360,8 @@ namespace GarvaTo.MusicService.Endpoints
         /// type (any type for none or unspecified), banners only when they fit w x h, at most count (default 1); tracking links
         /// carry the platform, mix and opaque id.
         /// </summary>
-        private static IResult Ads(string userId, HttpContext context, UserStore users, Catalogue catalogue)
+        private static IResult Ads(HttpContext context, Catalogue catalogue)
         {
-            if (users.UserFor(context, userId) == null)
-            {
-                return Reply.Error(401, "a token of this user is required");
-            }
-
             var type = context.Query("adtype");
             var width = context.QueryInt(int.MaxValue, "w");
             var height = context.QueryInt(int.MaxValue, "h");
@@ -426,11 +384,6 @@ namespace GarvaTo.MusicService.Endpoints
                     };
                 });
             return Reply.Of(new JsonObject { ["ads"] = new JsonArray(ads.ToArray()) }, 200, AdListType);
-        }
-
-        private static DateTime? Date(string value)
-        {
-            return DateTime.TryParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : null;
         }
     }
 }

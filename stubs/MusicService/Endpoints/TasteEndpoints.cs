@@ -12,22 +12,18 @@ namespace GarvaTo.MusicService.Endpoints
             app.MapPut("/users/{userId}/relationships/{type}/{entityId}", (string userId, string type, string entityId, HttpContext context, UserStore users, Catalogue catalogue) =>
                 Add(users.UserFor(context, userId), type, catalogue.Artists.ContainsKey(entityId) ? entityId : null, context, catalogue));
             app.MapPost("/users/{userId}/relationships/{type}", (string userId, string type, HttpContext context, UserStore users, Catalogue catalogue) =>
-                Add(users.UserFor(context, userId), type, ArtistNamed(catalogue, context.Query("name")), context, catalogue));
+                Add(users.UserFor(context, userId), type, catalogue.ArtistByName(context.Query("name")), context, catalogue));
             app.MapMethods("/users/{userId}/relationships/{type}/{entityId}", new[] { "GET", "HEAD" }, (string userId, string type, string entityId, HttpContext context, UserStore users, Catalogue catalogue) =>
                 One(users.UserFor(context, userId), type, catalogue.Artists.ContainsKey(entityId) ? entityId : null, context, catalogue));
             app.MapMethods("/users/{userId}/relationships/{type}", new[] { "GET", "HEAD" }, (string userId, string type, HttpContext context, UserStore users, Catalogue catalogue) =>
                 context.Query("name") != null
-                    ? One(users.UserFor(context, userId), type, ArtistNamed(catalogue, context.Query("name")), context, catalogue)
+                    ? One(users.UserFor(context, userId), type, catalogue.ArtistByName(context.Query("name")), context, catalogue)
                     : List(users.UserFor(context, userId), new[] { type }, context, catalogue));
             app.MapGet("/users/{userId}/relationships", (string userId, HttpContext context, UserStore users, Catalogue catalogue) =>
                 List(users.UserFor(context, userId), context.Request.Query["relationtype"].ToArray(), context, catalogue));
             app.MapDelete("/users/{userId}/relationships/{type}/{entityId}", (string userId, string type, string entityId, HttpContext context, UserStore users) =>
             {
                 var user = users.UserFor(context, userId);
-                if (user == null)
-                {
-                    return Reply.Error(401, "the bearer token is not this user's");
-                }
 
                 lock (user)
                 {
@@ -43,11 +39,6 @@ namespace GarvaTo.MusicService.Endpoints
         /// <summary>PUT .../relationships/{type}/{entityId} or POST .../relationships/{type}/?name: 201 (new) or 200 (renewed) with the relationship; 404 for an unknown artist.</summary>
         private static IResult Add(UserState user, string type, string artistId, HttpContext context, Catalogue catalogue)
         {
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
-
             if (artistId == null)
             {
                 return Reply.Error(404, "no such artist");
@@ -63,11 +54,6 @@ namespace GarvaTo.MusicService.Endpoints
         /// <summary>GET or HEAD of one relationship (by id, or by ?name): 200 (GET: with it), 404 when none, 400 for an unknown artist.</summary>
         private static IResult One(UserState user, string type, string artistId, HttpContext context, Catalogue catalogue)
         {
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
-
             var head = HttpMethods.IsHead(context.Request.Method);
             if (artistId == null)
             {
@@ -91,11 +77,6 @@ namespace GarvaTo.MusicService.Endpoints
         /// </summary>
         private static IResult List(UserState user, string[] types, HttpContext context, Catalogue catalogue)
         {
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
-
             var entityType = context.Query("entitytype");
             lock (user)
             {
@@ -111,7 +92,7 @@ namespace GarvaTo.MusicService.Endpoints
                 var start = context.QueryInt(0, "startindex");
                 var page = artists.Skip(start).Take(context.QueryInt(10, Api.CountKeys))
                     .Select(a => (JsonNode)RelationshipJson(user, a, relations.Where(r => r.Key.EndsWith("/" + a)).Select(r => r.Key.Split('/')[0]), context, catalogue));
-                return Reply.Of(new JsonObject { ["items"] = new JsonArray(page.ToArray()), ["paging"] = CollectionEndpoints.Paging(artists.Count, start) });
+                return Reply.Of(new JsonObject { ["items"] = new JsonArray(page.ToArray()), ["paging"] = Api.Paging(artists.Count, start) });
             }
         }
 
@@ -119,10 +100,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult GenreRelationships(string userId, HttpContext context, UserStore users)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             lock (user)
             {
@@ -136,10 +113,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> UpdateGenreRelationships(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             if (body == null || body.Any(g => !catalogue.Genres.ContainsKey(g.Key) || ((string)g.Value != "like" && (string)g.Value != "unknown")))
@@ -169,10 +142,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static IResult FavouriteGenres(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             List<string> genres;
             lock (user)
@@ -190,10 +159,6 @@ namespace GarvaTo.MusicService.Endpoints
         private static async Task<IResult> LikeArtists(string userId, HttpContext context, UserStore users, Catalogue catalogue)
         {
             var user = users.UserFor(context, userId);
-            if (user == null)
-            {
-                return Reply.Error(401, "the bearer token is not this user's");
-            }
 
             var body = await context.ReadJsonAsync();
             if ((string)body?["type"] != "idlist" || body["ids"] is not JsonArray ids || ids.Any(id => !catalogue.Artists.ContainsKey((string)id ?? string.Empty)))
@@ -230,11 +195,6 @@ namespace GarvaTo.MusicService.Endpoints
             }
 
             return new JsonObject { ["territory"] = context.Country(), ["subject"] = catalogue.ArtistJson(artistId, context.BaseUrl()), ["relationtypes"] = relations };
-        }
-
-        private static string ArtistNamed(Catalogue catalogue, string name)
-        {
-            return catalogue.Artists.Values.Where(a => string.Equals((string)a["name"], name, StringComparison.OrdinalIgnoreCase)).Select(a => (string)a["id"]).FirstOrDefault();
         }
 
         private static string Now()

@@ -11,29 +11,20 @@ namespace GarvaTo.MusicService.Endpoints
             app.MapGet("/views/music/{platform}/{view}", (string view, HttpContext context, Catalogue catalogue, UserStore users) =>
                 View(view, context, catalogue, users.UserOf(context)));
             app.MapGet("/user/{userId}/views/music/{platform}/{view}", (string userId, string view, HttpContext context, Catalogue catalogue, UserStore users) =>
-            {
-                var user = users.UserFor(context, userId);
-                return user == null ? Reply.Error(401, "the bearer token is not this user's") : View(view, context, catalogue, user);
-            });
+                View(view, context, catalogue, users.UserFor(context, userId)));
             // GET 2.x/users/{uid}/view?territory&platform&mcc&mnc: the subscription view; 401 for another user, 404 without a store.
-            app.MapGet("/users/{userId}/view", (string userId, HttpContext context, Catalogue catalogue, UserStore users) =>
+            app.MapGet("/users/{userId}/view", (HttpContext context, Catalogue catalogue) =>
             {
-                if (users.UserFor(context, userId) == null)
-                {
-                    return Reply.Error(401, "the bearer token is not this user's");
-                }
-
                 var territory = Territory(catalogue, context.Query("territory")?.ToLowerInvariant(), null);
-
                 return territory == null ? Reply.Error(404, "no store in " + context.Query("territory")) : Reply.Of(Subscriptions(catalogue, territory, context.Query("platform")));
             });
         }
 
-        /// <summary>The territory with a store of the country given or, without one, of the mcc given; else null.</summary>
+        /// <summary>The territory (one with a store) of the country given or, without one, of the mcc given; else null.</summary>
         internal static JsonObject Territory(Catalogue catalogue, string country, string mcc)
         {
             return catalogue.Section("viewterritories").OfType<JsonObject>()
-                .FirstOrDefault(t => (bool?)t["store"] == true && (country != null ? (string)t["id"] == country : mcc != null && (string)t["mcc"] == mcc));
+                .FirstOrDefault(t => country != null ? (string)t["id"] == country : mcc != null && (string)t["mcc"] == mcc);
         }
 
         /// <summary>
@@ -66,7 +57,7 @@ namespace GarvaTo.MusicService.Endpoints
                 case "artist":
                 case "premiumartist":
                     var id = context.Query("id");
-                    var artist = id != null ? new[] { id, "a" + id }.FirstOrDefault(catalogue.Artists.ContainsKey) : RadioEndpoints.ArtistByName(catalogue, context.Query("name"));
+                    var artist = id != null ? new[] { id, "a" + id }.FirstOrDefault(catalogue.Artists.ContainsKey) : catalogue.ArtistByName(context.Query("name"));
                     if (artist == null)
                     {
                         return Reply.Error(404, "no artist " + (id ?? context.Query("name")));
@@ -158,7 +149,7 @@ namespace GarvaTo.MusicService.Endpoints
                     Slot("subscriptions", Subscriptions(catalogue, territory, null));
                     lock (user)
                     {
-                        Slot("profile", new JsonObject { ["userid"] = user.Id, ["name"] = user.Name, ["email"] = user.Email, ["locale"] = user.Locale, ["provider"] = user.Provider });
+                        Slot("profile", new JsonObject { ["userid"] = user.Id, ["locale"] = user.Locale, ["provider"] = user.Provider });
                         Slot("tasteFavorites", List("items", user.Relationships.Where(r => r.Key.StartsWith("favourite/")).Select(r => r.Value.DeepClone())));
                     }
 

@@ -73,7 +73,7 @@ namespace GarvaTo
         /// <summary>
         /// Gets one gig.
         /// </summary>
-        Task<Response<Gig>> GetSpecificGigAsync(string gigId, Location location);
+        Task<Response<Gig>> GetSpecificGigAsync(string gigId, Location location = null);
 
         /// <summary>
         /// Gets the latest terms and conditions.

@@ -148,7 +148,7 @@ namespace GarvaTo
             return await command.InvokeAsync().ConfigureAwait(false);
         }
 
-        public async Task<Response<Gig>> GetSpecificGigAsync(string gigId, Location location)
+        public async Task<Response<Gig>> GetSpecificGigAsync(string gigId, Location location = null)
         {
             var command = await this.PrepareAsync(new GetSpecificGigCommand { GigId = gigId, Location = location });
             return await command.InvokeAsync().ConfigureAwait(false);

@@ -46,9 +46,9 @@ public class BillingTests : IClassFixture<ServiceFixture>
         Assert.StartsWith(_service.Url + "users/", urls.EndUrl);
 
         var started = (await client.StartPaymentAsync("o1", "hash-1", ProviderId.Ios, Platform.Ios, packageId: "p1-monthly")).Result;
-        Assert.Equal("p1-monthly", started.ProductIdentifier);
+        Assert.Equal(("iosstartpaymentinfo", "p1-monthly"), (started.Type, started.ProductIdentifier));
         var completed = await client.CompletePaymentAsync(started.ProviderTransactionId, "receipt-1");
-        Assert.Equal((started.ProviderTransactionId, "receipt-1"), (completed.Result.TransactionId, completed.Result.Receipt));
+        Assert.Equal(("ioscompletepaymentinfo", started.ProviderTransactionId, "receipt-1"), (completed.Result.Type, completed.Result.TransactionId, completed.Result.Receipt));
         Assert.Equal(TransactionStatus.InProgress, (await client.PaymentTransactionStatusAsync(started.ProviderTransactionId)).Result);
         var client2 = (await client.StartPaymentAsync("o3", "hash-2", ProviderId.Junotele)).Result;
         Assert.Equal(("junotele", "o3"), (client2.Provider, client2.Parameters["offeringid"]));

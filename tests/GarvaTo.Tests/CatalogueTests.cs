@@ -75,6 +75,7 @@ public class CatalogueTests : IClassFixture<ServiceFixture>
         var gig = await client.GetSpecificGigAsync("e1", london);
         Assert.Equal(new[] { "a1", "a5" }, gig.Result.Performers.Select(p => p.Id));
         Assert.Equal(HttpStatusCode.NotFound, (await client.GetSpecificGigAsync("e9", london)).StatusCode);
+        Assert.Equal("e1", (await client.GetSpecificGigAsync("e1")).Result.Id);
     }
 
     [Fact]
@@ -91,6 +92,8 @@ public class CatalogueTests : IClassFixture<ServiceFixture>
         Assert.Equal(new[] { "t1", "t2" }, media.Result.Links.Select(l => l.Id));
         var uri = media.Result.Links[0].LinkUris[SoundQuality.High];
         Assert.Equal(262144, (await new HttpClient().GetByteArrayAsync(uri)).Length);
+        var lowAndClip = await client.GetMediaLinksAsync(new[] { "t1" }, SoundQuality.Low | SoundQuality.Clip);
+        Assert.Equal(new[] { SoundQuality.Low, SoundQuality.Clip }, lowAndClip.Result.Links[0].LinkUris.Keys);
 
         var link = await client.GetSharingLinkAsync(new SeedCollection(new Seed { Type = SeedType.ArtistId, Id = "a1" }));
         Assert.Contains("a1", await new HttpClient().GetStringAsync(link.Result.ShareUri));

@@ -75,8 +75,8 @@ public class UsageTests : IClassFixture<ServiceFixture>, IDisposable
         Assert.Equal(new[] { "p1", "s1", "s2" }, await QueuedAsync());
 
         network.IsNetworkAvailable = true;
-        await new AnalyticsBatcher(client, _files, network).FlushAsync();
-        Assert.Equal(new[] { "p1", "s1", "s2" }, History(auth.UserId));
+        await new AnalyticsBatcher(client, _files, network, new Background(Event("b1"))).FlushAsync();
+        Assert.Equal(new[] { "p1", "s1", "s2", "b1" }, History(auth.UserId));
         Assert.Empty(await QueuedAsync());
     }
 
@@ -120,6 +120,12 @@ public class UsageTests : IClassFixture<ServiceFixture>, IDisposable
     private sealed class Network : INetworkStatus
     {
         public bool IsNetworkAvailable { get; set; } = true;
+    }
+
+    /// <summary>The caller's events batched while it ran in the background.</summary>
+    private sealed class Background(params UserEvent[] events) : IBackgroundEventsBatcher
+    {
+        public Task<List<UserEvent>> GetEventsAsync() => Task.FromResult(events.ToList());
     }
 
     /// <summary>The caller's serialiser: JSON files in a folder of its own.</summary>

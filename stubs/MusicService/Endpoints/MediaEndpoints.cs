@@ -53,8 +53,7 @@ namespace GarvaTo.MusicService.Endpoints
 
         /// <summary>
         /// POST media {"territory","profiles":[low|mid|high|clip...],"items":[{"id"}]}: 200 {"items":[{"id","links":[{"rel","href"}]}]}
-        /// for the known tracks; hrefs are {base}media/{id}.mp3?profile=..&amp;expires=unix seconds. "clip" is left out
-        /// when "low" is asked too (both read as Low by the client).
+        /// for the known tracks; hrefs are {base}media/{id}.mp3?profile=..&amp;expires=unix seconds.
         /// </summary>
         private static async Task<IResult> Links(HttpContext context, Catalogue catalogue)
         {
@@ -65,7 +64,7 @@ namespace GarvaTo.MusicService.Endpoints
             }
 
             var asked = (body["profiles"] as JsonArray ?? new JsonArray()).Select(p => (string)p).ToList();
-            var profiles = Profiles.Where(p => asked.Contains(p) && !(p == "clip" && asked.Contains("low"))).DefaultIfEmpty("low").ToList();
+            var profiles = Profiles.Where(p => asked.Contains(p)).DefaultIfEmpty("low").ToList();
             var found = items.Select(i => (string)i?["id"]).Where(id => id != null && catalogue.Tracks.ContainsKey(id)).Select(id => (JsonNode)new JsonObject
             {
                 ["id"] = id,

@@ -351,7 +351,7 @@ namespace GarvaTo.Private.Analytics
         {
             // Need to join events that have been batched in the background (so were not serialized as part of the main cache)
             // Added last as conceptually, the background batch will always occur after we've added to the fg cache
-            BatcherQueue.InsertRange(0, await _backgroundEventsBatcher.GetEventsAsync());
+            BatcherQueue.AddRange(await _backgroundEventsBatcher.GetEventsAsync());
 
             var batches = new List<List<UserEvent>>();
             List<UserEvent> batch;

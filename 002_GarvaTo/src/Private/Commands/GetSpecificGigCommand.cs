@@ -44,16 +44,12 @@ namespace GarvaTo.Private.Commands
 
         internal override List<KeyValuePair<string, string>> BuildQueryStringParams()
         {
-            // A location at 0,0 counts as "no location", and no query parameters are sent.
-            if (Location != null)
+            // A null location, or one at 0,0, counts as "no location", and no query parameters are sent.
+            if (Location == null || (Location.Latitude == 0 && Location.Longitude == 0))
             {
-                if (Location.Latitude == 0 && Location.Longitude == 0)
-                {
-                    return null;
-                }
+                return null;
             }
 
-            // If Location is null, this line throws because the null case does not return early.
             var queryParams = new List<KeyValuePair<string, string>>
             {
                 new KeyValuePair<string, string>(ParamLocation, Location.ToString())

@@ -15,11 +15,12 @@ namespace GarvaTo.Private.Commands
         /// </summary>
         public static string ToServiceString( this SoundQuality soundQuality )
         {
-            // Mid has no case here and throws, even though ToServiceQueryString handles it.
             switch( soundQuality )
             {
                 case SoundQuality.Low:
                     return "low";
+                case SoundQuality.Mid:
+                    return "mid";
                 case SoundQuality.High:
                     return "high";
                 case SoundQuality.Clip:

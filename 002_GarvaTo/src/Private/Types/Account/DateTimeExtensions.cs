@@ -9,7 +9,7 @@ namespace GarvaTo.Private.Types.Account
     public static class DateTimeExtensions
     {
         static readonly Regex Expr =
-            new Regex(@"(-?)P((\d{1,4})Y)?((\d{1,4})M)?((\d{1,4})D)?(T((\d{1,4})H)?((\d{1,4})M)?((\d{1,4}(\.\d{1,3})?)S)?)?", RegexOptions.CultureInvariant);
+            new Regex(@"(-?)P((\d{1,4})Y)?((\d{1,4})M)?((\d{1,4})D)?(T((\d{1,4})H)?((\d{1,4})M)?((\d{1,4})(\.\d{1,3})?S)?)?", RegexOptions.CultureInvariant);
 
         /// <summary>
         /// Throws if value is empty. Only the first regex match is used, and each unit is added
@@ -29,7 +29,6 @@ namespace GarvaTo.Private.Types.Account
                 if (string.IsNullOrEmpty(match.Groups[x].ToString()))
                     return 0;
 
-                // Fractional seconds such as "6.5" fail int.Parse and throw FormatException.
                 int m = int.Parse(match.Groups[x].ToString());
                 if (!positiveDuration)
                     return m*-1;

@@ -98,12 +98,11 @@ namespace GarvaTo.Private.Types.Gamification
             // Points 150, LevelPoints 100, NextLevelPoints 300 gives 50 / 200 = 0.25.
             get
             {
-                // Any missing value, or NextLevelPoints of zero, gives 0.
+                // Any missing value, NextLevelPoints of zero, or NextLevelPoints equal to
+                // LevelPoints, gives 0.
                 if (this.Points == null || this.NextLevelPoints == null || this.LevelPoints == null ||
-                    this.NextLevelPoints.Value == 0)
+                    this.NextLevelPoints.Value == 0 || this.NextLevelPoints.Value == this.LevelPoints.Value)
                     return 0;
-                // When NextLevelPoints equals LevelPoints the float division gives infinity or
-                // NaN; infinity is clamped, but NaN fails both checks and is returned.
                 var result = (float)(this.Points.Value - this.LevelPoints.Value) / (float)(this.NextLevelPoints.Value - this.LevelPoints.Value);
                 if (result > 1)
                     return 1;

@@ -47,13 +47,15 @@ namespace GarvaTo.Private.Types.Media
             {
                 var rel = link.Value<string>("rel");
 
-                // Any rel that ends in neither "high" nor "mid" counts as Low.
+                // Any rel that ends in none of "high", "mid" or "clip" counts as Low.
                 SoundQuality quality = SoundQuality.Low;
 
                 if(rel.EndsWith("high"))
                     quality = SoundQuality.High;
                 else if(rel.EndsWith("mid"))
                     quality = SoundQuality.Mid;
+                else if(rel.EndsWith("clip"))
+                    quality = SoundQuality.Clip;
 
                 // Two links of the same quality make Add throw, e.g. two rels ending in "high".
                 qualityToLink.Add(quality, ParseUri(link.Value<string>("href")));

@@ -19,13 +19,14 @@ namespace GarvaTo.Private.Types.Payments
 
         /// <summary>
         /// TransactionId and Receipt are read only for the iOS type; any other type gives an object
-        /// with all fields null.
+        /// with all fields null but Type.
         /// </summary>
         internal static CompletePaymentResponse FromDefaultJToken(JToken response, GarvaTo.Internal.IMusicClientSettings settings)
         {
             var result = new CompletePaymentResponse();
 
             var itemType = response.Value<String>("type");
+            result.Type = itemType;
             switch (itemType)
             {
                 case "ioscompletepaymentinfo":

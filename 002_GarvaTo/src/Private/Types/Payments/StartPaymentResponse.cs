@@ -26,6 +26,7 @@ namespace GarvaTo.Private.Types.Payments
             var result = new StartPaymentResponse();
 
             var itemType = response.Value<String>("type");
+            result.Type = itemType;
             switch (itemType)
             {
                 // Only Redirect, ProductIdentifier and ProviderTransactionId are set for this
@@ -54,8 +55,7 @@ namespace GarvaTo.Private.Types.Payments
 
                     break;
 
-                // Unknown types return an object with every field null, Type included, since Type
-                // is not assigned here.
+                // Unknown types return an object with every field null but Type.
                 default:
                     break;
             }

@@ -64,17 +64,15 @@ namespace GarvaTo.Private.Types.Radio
                     return new PlaySessionItem<VastAd>(VastAd.FromJToken(item), ad =>
                         {
                             // FirstOrDefault yields null when no creative has a linear part with
-                            // media files, and the following .MediaFiles then throws a
-                            // NullReferenceException rather than returning null.
-                            var mediaFile = ad
+                            // media files.
+                            var linear = ad
                                 .Creatives
                                 .Where(x => x.Linear != null)
                                 .Select(x => x.Linear)
-                                .FirstOrDefault(x => x.MediaFiles.Any())
-                                .MediaFiles
-                                .FirstOrDefault();
+                                .FirstOrDefault(x => x.MediaFiles.Any());
+                            var mediaFile = linear == null ? null : linear.MediaFiles.FirstOrDefault();
 
-                            // A null Source means the chosen linear part had no first media file.
+                            // A null Source means no linear part had a media file.
                             return mediaFile == null ? null : mediaFile.Value;
                         });
                 case "musictrack":

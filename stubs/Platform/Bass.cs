@@ -34,7 +34,6 @@ namespace Un4seen.Bass
     public static class Bass
     {
         private static readonly object Sync = new object();
-        private static readonly Dictionary<BASSConfig, int> Config = new Dictionary<BASSConfig, int>();
         private static readonly Dictionary<string, int> Plugins = new Dictionary<string, int>();
         private static int? device;
 
@@ -64,13 +63,10 @@ namespace Un4seen.Bass
             }
         }
 
+        /// <summary>Accepts any option; nothing here reads it back.</summary>
         public static bool BASS_SetConfig(BASSConfig option, int newvalue)
         {
-            lock (Sync)
-            {
-                Config[option] = newvalue;
-                return Done(true);
-            }
+            return Done(true);
         }
 
         /// <summary>Loads a plugin file; returns its handle, or 0 with the error set.</summary>
@@ -109,17 +105,9 @@ namespace Un4seen.Bass
 
     public static class BassNet
     {
-        /// <summary>Gets the registration email last given.</summary>
-        public static string Email { get; private set; }
-
-        /// <summary>Gets the registration key last given.</summary>
-        public static string RegistrationKey { get; private set; }
-
-        /// <summary>Records the registration; the stand-in checks nothing.</summary>
+        /// <summary>Takes the registration; the stand-in checks nothing.</summary>
         public static void Registration(string email, string registrationKey)
         {
-            Email = email;
-            RegistrationKey = registrationKey;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Android host's Java.IO.File: a path held as a disposable object.
+// Stand-in for the Android host's Java.IO.File: a disposable object made from a path.
 namespace Java.IO
 {
     using System;
@@ -7,10 +7,7 @@ namespace Java.IO
     {
         public File(string pathname)
         {
-            this.Path = pathname;
         }
-
-        public string Path { get; private set; }
 
         public void Dispose()
         {

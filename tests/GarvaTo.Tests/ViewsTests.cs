@@ -94,12 +94,11 @@ public class ViewsTests : IClassFixture<ServiceFixture>
     [Fact]
     public async Task MissingPlatformTerritoryOrUserThrowBeforeAnyRequest()
     {
-        var (_, auth) = await _service.SignedInAsync();
+        var (client, auth) = await _service.SignedInAsync();
         var noPlatform = new MusicClient(new TestSettings(_service.Url, auth) { ViewsPlatform = " " });
         await Assert.ThrowsAsync<ArgumentException>(() => noPlatform.GetViewAsync(new StoreView()));
         await Assert.ThrowsAsync<ArgumentException>(() => noPlatform.GetUserHomeViewAsync(new UserHomeView()));
 
-        var client = new MusicClient(new TestSettings(_service.Url, auth));
         await Assert.ThrowsAsync<ArgumentException>(() => client.GetSubscriptionViewAsync("", Platform.Ios));
         var noUser = await Assert.ThrowsAsync<InvalidOperationException>(() => _service.Anonymous().GetSubscriptionViewAsync("gb", Platform.Ios));
         Assert.Contains("UserId", noUser.Message);

@@ -80,6 +80,14 @@ namespace GarvaTo.MusicService
             return this.Artists.Values.Where(a => string.Equals((string)a["name"], name, StringComparison.OrdinalIgnoreCase)).Select(a => (string)a["id"]).FirstOrDefault();
         }
 
+        /// <summary>The id of the first track of that title by an artist of that name (any case), or null.</summary>
+        public string TrackByName(string title, string artist)
+        {
+            return this.Tracks.Values.Where(t => string.Equals((string)t["name"], title, StringComparison.OrdinalIgnoreCase)
+                    && this.Ids(t["artists"]).Any(a => this.Artists.TryGetValue(a, out var x) && string.Equals((string)x["name"], artist, StringComparison.OrdinalIgnoreCase)))
+                .Select(t => (string)t["id"]).FirstOrDefault();
+        }
+
         /// <summary>The typed JSON of any catalogue id (artist, album or track), or null when unknown.</summary>
         public JsonObject ItemJson(string id, string baseUrl)
         {
@@ -126,7 +134,7 @@ namespace GarvaTo.MusicService
                 ["genres"] = this.GenresJson(product["genres"]),
                 ["creators"] = new JsonObject
                 {
-                    ["performers"] = new JsonArray(this.Ids(product["artists"]).Select(a => (JsonNode)this.ArtistJson(a, baseUrl)).Where(a => a != null).ToArray()),
+                    ["performers"] = this.ArtistsJson(product["artists"], baseUrl),
                 },
             };
             if (isTrack && this.Albums.TryGetValue((string)product["album"], out var album))
@@ -171,7 +179,7 @@ namespace GarvaTo.MusicService
                 ["prerelease"] = (bool?)mix["prerelease"] ?? false,
                 ["parameters"] = parameters,
                 ["paramhash"] = ParameterHash(parameters),
-                ["featuredartists"] = new JsonArray(this.Ids(mix["featured"]).Select(a => (JsonNode)this.ArtistJson(a, baseUrl)).Where(a => a != null).ToArray()),
+                ["featuredartists"] = this.ArtistsJson(mix["featured"], baseUrl),
                 ["likescore"] = (int?)mix["likescore"] ?? 0,
                 ["playscore"] = (int?)mix["playscore"] ?? 0,
             };
@@ -212,6 +220,11 @@ namespace GarvaTo.MusicService
         private JsonArray GenresJson(JsonNode ids)
         {
             return new JsonArray(this.Ids(ids).Select(g => (JsonNode)this.GenreJson(g)).Where(g => g != null).ToArray());
+        }
+
+        private JsonArray ArtistsJson(JsonNode ids, string baseUrl)
+        {
+            return new JsonArray(this.Ids(ids).Select(a => (JsonNode)this.ArtistJson(a, baseUrl)).Where(a => a != null).ToArray());
         }
     }
 }

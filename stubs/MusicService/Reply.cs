@@ -86,6 +86,13 @@ namespace GarvaTo.MusicService
             return DateTime.TryParseExact(context.Query(key), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : null;
         }
 
+        /// <summary>True when the day of the date and time text lies from start to end (each bound only when given).</summary>
+        public static bool InDateRange(string dateTime, DateTime? start, DateTime? end)
+        {
+            return (start == null || DateTime.Parse(dateTime, CultureInfo.InvariantCulture).Date >= start)
+                && (end == null || DateTime.Parse(dateTime, CultureInfo.InvariantCulture).Date <= end);
+        }
+
         /// <summary>The "paging" object of a list reply.</summary>
         public static JsonObject Paging(int total, int start)
         {

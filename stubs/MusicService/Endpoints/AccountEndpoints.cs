@@ -129,7 +129,7 @@ namespace GarvaTo.MusicService.Endpoints
             return Reply.Status(202);
         }
 
-        private static JsonObject Profile(UserState user)
+        internal static JsonObject Profile(UserState user)
         {
             return new JsonObject { ["userid"] = user.Id, ["locale"] = user.Locale, ["provider"] = user.Provider };
         }

@@ -66,11 +66,7 @@ namespace GarvaTo.MusicService.Endpoints
             var id = context.Query("id");
             var artist = context.Query("artist");
             var title = context.Query("title");
-            var track = id != null && catalogue.Tracks.ContainsKey(id)
-                ? id
-                : catalogue.Tracks.Values.Where(t => string.Equals((string)t["name"], title, StringComparison.OrdinalIgnoreCase)
-                        && catalogue.Ids(t["artists"]).Any(a => catalogue.Artists.TryGetValue(a, out var x) && string.Equals((string)x["name"], artist, StringComparison.OrdinalIgnoreCase)))
-                    .Select(t => (string)t["id"]).FirstOrDefault();
+            var track = id != null && catalogue.Tracks.ContainsKey(id) ? id : catalogue.TrackByName(title, artist);
             var lyrics = catalogue.Section("lyrics").FirstOrDefault(l => track != null && (string)l["track"] == track);
             if (lyrics == null)
             {
@@ -129,8 +125,7 @@ namespace GarvaTo.MusicService.Endpoints
                 .Where(g => creatorId == null || g["performers"].AsArray().Any(p => (string)p["id"] == creatorId))
                 .Where(g => venueId == null || (string)g["venue"]["id"] == venueId)
                 .Where(g => !nearOnly || (int)g["venue"]["distance"] <= NearKm)
-                .Where(g => start == null || DateTime.Parse((string)g["starttime"], CultureInfo.InvariantCulture).Date >= start)
-                .Where(g => end == null || DateTime.Parse((string)g["starttime"], CultureInfo.InvariantCulture).Date <= end)
+                .Where(g => Api.InDateRange((string)g["starttime"], start, end))
                 .OrderBy(g => (int)g["venue"]["distance"]).ThenBy(g => (string)g["starttime"])
                 .Skip(context.QueryInt(0, "startindex"))
                 .Take(context.QueryInt(int.MaxValue, Api.CountKeys));

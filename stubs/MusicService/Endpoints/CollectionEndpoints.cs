@@ -122,10 +122,7 @@ namespace GarvaTo.MusicService.Endpoints
                 user.UploadedSongs.AddRange(songs.OfType<JsonObject>());
                 if ((string)body["finalbatch"] == "true")
                 {
-                    var found = user.UploadedSongs.Select(song => catalogue.Tracks.Values.FirstOrDefault(track =>
-                            string.Equals((string)track["name"], (string)song["name"], StringComparison.OrdinalIgnoreCase)
-                            && catalogue.Ids(track["artists"]).Any(a => string.Equals((string)catalogue.Artists[a]["name"], (string)song["performer"], StringComparison.OrdinalIgnoreCase))))
-                        .Where(track => track != null).Select(track => (string)track["id"]);
+                    var found = user.UploadedSongs.Select(song => catalogue.TrackByName((string)song["name"], (string)song["performer"])).Where(id => id != null);
                     foreach (var id in found.Distinct().Where(id => !user.Collection.Contains(id)).ToList())
                     {
                         Add(user, id);

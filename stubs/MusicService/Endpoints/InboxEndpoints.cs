@@ -47,8 +47,7 @@ namespace GarvaTo.MusicService.Endpoints
 
             var filtered = messages
                 .Where(m => read == null || ((bool)m["read"] ? "true" : "false") == read)
-                .Where(m => start == null || DateTime.Parse((string)m["datetime"], CultureInfo.InvariantCulture).Date >= start)
-                .Where(m => end == null || DateTime.Parse((string)m["datetime"], CultureInfo.InvariantCulture).Date <= end)
+                .Where(m => Api.InDateRange((string)m["datetime"], start, end))
                 .ToList();
             var startIndex = context.QueryInt(0, "startindex");
             var page = filtered.Skip(startIndex).Take(context.QueryInt(10, Api.CountKeys));

@@ -87,7 +87,7 @@ namespace GarvaTo.MusicService.Endpoints
             return Reply.Of(new JsonObject
             {
                 ["id"] = "ar" + hash,
-                ["name"] = string.Join(" & ", artists.Select(a => (string)catalogue.Artists[a]["name"])) + " Radio",
+                ["name"] = RadioName(catalogue, artists),
                 ["thumbnails"] = Catalogue.Thumbnails(artists[0], context.BaseUrl()),
                 ["prerelease"] = false,
                 ["parameters"] = parameters,
@@ -120,12 +120,13 @@ namespace GarvaTo.MusicService.Endpoints
             var mix = seeds.OfType<JsonObject>().Where(s => (string)s["type"] == "mixid").Select(s => catalogue.Mixes.GetValueOrDefault((string)s["id"] ?? string.Empty)).FirstOrDefault(m => m != null);
             var session = new JsonObject
             {
-                ["name"] = mix != null ? (string)mix["name"] : string.Join(" & ", artists.Select(a => (string)catalogue.Artists[a]["name"])) + " Radio",
+                ["name"] = mix != null ? (string)mix["name"] : RadioName(catalogue, artists),
                 ["seeds"] = seeds.DeepClone(),
                 ["options"] = source["options"]?.DeepClone(),
                 ["adparams"] = body["adparams"]?.DeepClone(),
             };
-            if (Playlist(catalogue, session).Count == 0)
+            var playlist = Playlist(catalogue, session, artists);
+            if (playlist.Count == 0)
             {
                 return Reply.Error(404, "no tracks for these seeds");
             }
@@ -136,7 +137,7 @@ namespace GarvaTo.MusicService.Endpoints
                 user.PlaySessions[id] = session;
             }
 
-            return Reply.Of(SessionJson(id, session, 0, context, catalogue));
+            return Reply.Of(SessionJson(id, session, artists, playlist, 0, context, catalogue));
         }
 
         /// <summary>
@@ -163,16 +164,23 @@ namespace GarvaTo.MusicService.Endpoints
                 session = session.DeepClone().AsObject();
             }
 
-            return Reply.Of(SessionJson(sessionId, session, Math.Max(0, context.QueryInt(0, "step")), context, catalogue));
+            var artists = SeedArtists(catalogue, session["seeds"] as JsonArray);
+            return Reply.Of(SessionJson(sessionId, session, artists, Playlist(catalogue, session, artists), Math.Max(0, context.QueryInt(0, "step")), context, catalogue));
+        }
+
+        /// <summary>The name of a station of the artists: their names joined by " &amp; ", then " Radio".</summary>
+        private static string RadioName(Catalogue catalogue, List<string> artists)
+        {
+            return string.Join(" & ", artists.Select(a => (string)catalogue.Artists[a]["name"])) + " Radio";
         }
 
         /// <summary>
         /// The session's track ids: tracks of the seed artists, then (unless mode "seedonly") tracks sharing a genre
         /// with them, those first in mode "adventurous"; only tracks of the option genres (ids or names) when given.
+        /// artists: the session's SeedArtists.
         /// </summary>
-        private static List<string> Playlist(Catalogue catalogue, JsonObject session)
+        private static List<string> Playlist(Catalogue catalogue, JsonObject session, List<string> artists)
         {
-            var artists = SeedArtists(catalogue, session["seeds"] as JsonArray);
             var mode = (string)session["options"]?["mode"];
             var genres = catalogue.Ids(session["options"]?["genres"]).ToList();
             var seedGenres = artists.SelectMany(a => catalogue.Ids(catalogue.Artists[a]["genres"])).ToHashSet();
@@ -187,12 +195,12 @@ namespace GarvaTo.MusicService.Endpoints
         /// <summary>
         /// A step of a session: up to itemsperpage tracks of the endless (looping) playlist from track step x itemsperpage, each with a
         /// media link ("standardsource") of the best quality asked; an ads session starts the step with an ad whose
-        /// impression links carry the device's ad id and platform. prerelease = the preview mode was asked.
+        /// impression links carry the device's ad id and platform. prerelease = the preview mode was asked. artists and
+        /// playlist: the session's SeedArtists and Playlist.
         /// </summary>
-        private static JsonObject SessionJson(string id, JsonObject session, int step, HttpContext context, Catalogue catalogue)
+        private static JsonObject SessionJson(string id, JsonObject session, List<string> artists, List<string> playlist, int step, HttpContext context, Catalogue catalogue)
         {
             var baseUrl = context.BaseUrl();
-            var playlist = Playlist(catalogue, session);
             var pageSize = Math.Max(1, context.QueryInt(10, Api.CountKeys));
             var asked = context.Request.Query["quality"].ToList();
             var profile = Qualities.FirstOrDefault(asked.Contains) ?? "low";
@@ -217,7 +225,6 @@ namespace GarvaTo.MusicService.Endpoints
                 items.Add(track);
             }
 
-            var artists = SeedArtists(catalogue, session["seeds"] as JsonArray);
             return new JsonObject
             {
                 ["id"] = id,

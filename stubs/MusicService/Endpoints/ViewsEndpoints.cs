@@ -149,7 +149,7 @@ namespace GarvaTo.MusicService.Endpoints
                     Slot("subscriptions", Subscriptions(catalogue, territory, null));
                     lock (user)
                     {
-                        Slot("profile", new JsonObject { ["userid"] = user.Id, ["locale"] = user.Locale, ["provider"] = user.Provider });
+                        Slot("profile", AccountEndpoints.Profile(user));
                         Slot("tasteFavorites", List("items", user.Relationships.Where(r => r.Key.StartsWith("favourite/")).Select(r => r.Value.DeepClone())));
                     }
 

@@ -81,17 +81,21 @@ namespace GarvaTo.Player
             {
                 try
                 {
+                    // the previous attempt's stream, response and client are released first
+                    _stream?.Dispose();
+                    _response?.Dispose();
+                    _client?.Dispose();
+
                     // use a messagehandler to ensure the correct network settings are observed 
                     _client = new HttpClient(new NativeMessageHandler());
                     _request = new HttpRequestMessage(HttpMethod.Get, _uri);
 
                     if (offset > 0)
                     {
-                        Logger.Debug(this, "OpenConnection - Adding range header {0}-{1}", offset, _length);
-                        // The range end is _length, which is only set once GetLength has run;
-                        // RangeHeaderValue treats both ends as inclusive byte positions, so a
-                        // 1000-byte track resumed at 400 asks for bytes 400-1000.
-                        _request.Headers.Range = new RangeHeaderValue(offset, _length);
+                        Logger.Debug(this, "OpenConnection - Adding range header {0}-", offset);
+                        // The range is open-ended, so it runs to the last byte whether or not
+                        // GetLength has run: a 1000-byte track resumed at 400 asks for bytes 400-999.
+                        _request.Headers.Range = new RangeHeaderValue(offset, null);
                     }
 
                     _response = await _client.SendAsync(_request, HttpCompletionOption.ResponseHeadersRead);
@@ -175,9 +179,8 @@ namespace GarvaTo.Player
                 await Initialise();
             }
 
-            // ContentLength.Value throws if the header is absent, and _response is null if
-            // Initialise never got a response, so this relies on a successful open.
-            _length = _response.Content.Headers.ContentLength.Value;
+            // A failed open, an error page or a missing Content-Length header gives a length of 0.
+            _length = _initialized ? _response.Content.Headers.ContentLength ?? 0 : 0;
             Logger.Debug(this, "GetLength called {0}", _length);
 
             return _length;
@@ -223,6 +226,11 @@ namespace GarvaTo.Player
             {
                 result = await _stream.ReadAsync(data, 0, length);
             }
+            catch (OperationCanceledException)
+            {
+                // a cancelled read is not retried, as Cancel is meant to stop all network traffic
+                throw;
+            }
             catch (Exception e)
             {
                 Logger.Debug(this, "Error during Read {0}, try {1} of {2}", e.Message, _numReadRetries, readRetryCount);
@@ -246,18 +254,17 @@ namespace GarvaTo.Player
                         return await Read(data, length);
                     }
 
-                    // When reopening fails, the exception is swallowed and 0 is returned, so the
-                    // caller sees this the same as the end of the stream.
                     Logger.Debug(this, "Unable to open connection");
                 }
                 else
                 {
                     Logger.Debug(this, "Max retries reached: {0}", readRetryCount);
                 }
+
+                // The read error is passed on, so the caller can tell it from the end of the stream.
+                throw exception;
             }
 
-            // result stays 0 after a failed read, so the offset only moves by bytes actually
-            // received.
             _offset += result;
 
             return result;

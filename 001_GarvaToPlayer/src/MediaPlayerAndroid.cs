@@ -30,7 +30,7 @@ namespace GarvaTo.Player
                 case BASSError.BASS_ERROR_NONET:
                     return ErrorState.CannotStartStreamingPlayback;
 
-                case BASSError.BASS_ERROR_NOTAVAIL:
+                case BASSError.BASS_ERROR_MEM:
                     return ErrorState.InsufficientMemory;
 
                 case BASSError.BASS_ERROR_FILEFORM:
@@ -273,6 +273,11 @@ namespace GarvaTo.Player
             {
                 try
                 {
+                    // The previous attempt's stream, response and client are released first.
+                    _stream?.Dispose();
+                    _response?.Dispose();
+                    _client?.Dispose();
+
                     _client = new HttpClient(new NativeMessageHandler());
 
                     _request = new HttpRequestMessage(HttpMethod.Get, (_uri));
@@ -357,9 +362,16 @@ namespace GarvaTo.Player
         {
             if (_client != null)
             {
-                // The client is dropped so a later reopen builds a fresh one.
+                // The client is released and dropped so a later reopen builds a fresh one.
                 _client.CancelPendingRequests();
+                _client.Dispose();
                 _client = null;
+            }
+
+            if (_response != null)
+            {
+                _response.Dispose();
+                _response = null;
             }
 
             if (_stream != null)
@@ -380,6 +392,12 @@ namespace GarvaTo.Player
             {
                 // start download
                 await Initialize();
+            }
+
+            // A failed open, or an error page in place of the track, leaves the length unknown.
+            if (!_initialized)
+            {
+                return 0;
             }
 
             try
@@ -480,8 +498,9 @@ namespace GarvaTo.Player
             }
 
             // Zero bytes before the known end counts as a dropped connection; while the length is
-            // null this comparison is false, so only an exception triggers a reconnect.
-            if (capturedException != null || (bytesread == 0 && _offset < _length))
+            // null this comparison is false, so only an exception triggers a reconnect. A cancelled
+            // download (no client) never reconnects.
+            if (_client != null && (capturedException != null || (bytesread == 0 && _offset < _length)))
             {
                 if (_numReadRetries <= readRetryCount)
                 {

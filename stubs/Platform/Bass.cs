@@ -15,7 +15,7 @@ namespace Un4seen.Bass
         BASS_ERROR_ALREADY,
         BASS_ERROR_ILLTYPE,
         BASS_ERROR_ILLPARAM,
-        BASS_ERROR_NOTAVAIL,
+        BASS_ERROR_MEM,
         BASS_ERROR_TIMEOUT,
         BASS_ERROR_NONET
     }

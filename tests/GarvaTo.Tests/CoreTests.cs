@@ -1,7 +1,10 @@
+using System.Globalization;
 using System.Net;
 using System.Text;
 using GarvaTo.Network;
+using GarvaTo.Private.Types.Advertising;
 using GarvaTo.Private.Types.AnonAccount;
+using GarvaTo.Private.Types.ClientLogs;
 using GarvaTo.Types;
 using Xunit;
 
@@ -67,6 +70,26 @@ public class CoreTests
         Assert.False(unreachable.Succeeded);
         Assert.Null(unreachable.StatusCode);
         Assert.IsType<HttpRequestException>(unreachable.Error);
+    }
+
+    [Theory]
+    [InlineData("th-TH")]
+    [InlineData("tr-TR")]
+    public async Task DatesNumbersAndNamesGoOutTheSameInAnyCulture(string culture)
+    {
+        using var server = new Recorder(200, "application/json", "{}");
+        var client = new MusicClient(new TestSettings(server.Url, new MemoryAuth { UserId = "u1", Token = "tok" }));
+        var day = new DateTime(2026, 3, 2, 10, 5, 0, DateTimeKind.Utc);
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
+
+        await client.GetGigsAsync(new Location { Latitude = 51.5, Longitude = -0.12 }, 10, startDate: day);
+        await client.GetInboxMessagesAsync(startDate: day);
+        await client.UploadClientLogsAsync(new[] { new ClientLogItem { Client = "android", Message = "m", Date = day } });
+        await client.StartAdsPlaySessionAsync(new SeedCollection(new Seed { Type = SeedType.ArtistId, Id = "a1" }), new AdParams { Latitude = 51.5, Platform = Platform.Ios });
+        Assert.Contains("startdate=2026-03-02", server.Requests[0].PathAndQuery);
+        Assert.Contains("startdate=2026-03-02", server.Requests[1].PathAndQuery);
+        Assert.Contains("\"2026-03-02T10:05:00+0000\"", server.Requests[2].Body);
+        Assert.Contains("\"platform\":\"ios\",\"lat\":\"51.5\"", server.Requests[3].Body);
     }
 
     [Fact]

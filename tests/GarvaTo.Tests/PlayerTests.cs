@@ -44,6 +44,8 @@ public class PlayerTests
         Assert.Equal(new[] { "bytes=0-1999", "bytes=2000-3999" }, server.Ranges.Take(2));
 
         var expired = holder.GetDownloader("b", server.Url + "expired");
+        Assert.Equal(0, await expired.GetLength());
+        Assert.Equal(0, await new HttpDownloader(server.Url + "expired").GetLength());
         Assert.Equal(0, await expired.Read(new byte[10], 10));
         Assert.True(expired.StreamHasExpired);
         Assert.False(bounded.StreamHasExpired);
@@ -160,10 +162,10 @@ public class PlayerTests
                         to = ends[1] == "" ? to : Math.Min(to, long.Parse(ends[1]));
                     }
 
-                    var head = path == "/expired" ? "HTTP/1.1 403 Forbidden\r\nContent-Length: 0\r\n"
+                    var head = path == "/expired" ? "HTTP/1.1 403 Forbidden\r\nContent-Length: 9\r\n"
                         : $"HTTP/1.1 {(range == null ? "200 OK" : "206 Partial Content")}\r\nContent-Type: audio/mp4\r\nContent-Length: {to - from + 1}\r\n"
                           + (range == null ? "" : $"Content-Range: bytes {from}-{to}/{Track.Length}\r\n");
-                    await stream.WriteAsync(Encoding.ASCII.GetBytes(head + "Connection: close\r\n\r\n"));
+                    await stream.WriteAsync(Encoding.ASCII.GetBytes(head + "Connection: close\r\n\r\n" + (path == "/expired" ? "Forbidden" : "")));
                     if (path != "/expired")
                     {
                         await stream.WriteAsync(Track, (int)from, Ranges.Count == 1 && dropFirstAfter > 0 ? dropFirstAfter : (int)(to - from + 1));

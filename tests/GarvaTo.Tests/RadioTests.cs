@@ -78,8 +78,10 @@ public class RadioTests : IClassFixture<ServiceFixture>
         Assert.Contains("profile=low", started.PlaySessionItems[1].Source.ToString());
 
         var step1 = (await client.GetAdsPlaySessionStateAsync(started.SessionId, 1)).Result;
-        Assert.Equal("ad2", ((VastAd)step1.PlaySessionItems[0].Metadata).Id);
-        Assert.NotEmpty(((VastAd)step1.PlaySessionItems[0].Metadata).Creatives[1].CompanionAds);
+        var ad2 = (VastAd)step1.PlaySessionItems[0].Metadata;
+        Assert.Equal("ad2", ad2.Id);
+        Assert.NotEmpty(ad2.Creatives[1].CompanionAds);
+        Assert.Equal(TimeSpan.FromSeconds(15), ad2.Creatives[1].NonLinearsAds.Ads.Single().MinSuggestedDuration);
 
         var electronic = (await client.UpdateAdsPlaySessionOptionsAsync(started.SessionId, 0, new PlaySessionOptions { Genres = new[] { "Electronic" } })).Result;
         Assert.Equal(new[] { "t4", "t7", "t8" }, electronic.PlaySessionItems.Skip(1).Select(i => ((Product)i.Metadata).Id));

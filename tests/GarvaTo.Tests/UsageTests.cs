@@ -102,6 +102,16 @@ public class UsageTests : IClassFixture<ServiceFixture>, IDisposable
         Assert.Equal(new[] { "p3" }, History(auth.UserId));
     }
 
+    [Fact]
+    public void AnEventReadsBackFromItsJson()
+    {
+        var sent = new UserEvent { Action = UserEventAction.AppStart, AppStoreName = "play", IsPreload = true, Timezone = "+01:00", SnapshotValues = new() { ["buffer"] = "3" }, Entity = new UserEventEntity { Id = "e1" } };
+
+        var read = UserEvent.FromJTokenPrivate(sent.ToJToken());
+        Assert.Equal(("play", true, "+01:00", "3", "e1"), (read.AppStoreName, read.IsPreload, read.Timezone, read.SnapshotValues["buffer"], read.Entity.Id));
+        Assert.Null(read.FromSuggestion);
+    }
+
     private static UserEvent Event(string id, EventPriority priority = EventPriority.Secondary) =>
         new() { TargetId = id, DeviceId = "device-1", Action = UserEventAction.Play, DateTime = DateTime.UtcNow, Priority = priority, SessionId = "session-1" };
 

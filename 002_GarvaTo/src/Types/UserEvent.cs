@@ -91,7 +91,7 @@ namespace GarvaTo.Types
                 DateTime = item.Value<DateTime>("datetime"),
                 Location = Location.FromJToken(item["location"]),
                 Mix = Mix.FromJToken(item["mix"], settings),
-                Offset = item.Value<int>("offset"),
+                Offset = item.Value<int?>("offset"),
                 Product = Product.FromJToken(item["product"], settings),
                 Target = ParseHelper.ParseEnumOrDefault<UserEventTarget>(item.Value<string>("target"), UserEventTarget.Unknown),
                 ClientType = ParseHelper.ParseEnumOrDefault<UserEventClientType>(item.Value<string>("clienttype"), UserEventClientType.Unknown)
@@ -303,10 +303,15 @@ namespace GarvaTo.Types
                 PlayType = ParseHelper.ParseEnumOrDefault<UserEventPlayType>(item.Value<string>("clientplaytype"), UserEventPlayType.Unspecified),
                 PlaylistId = item.Value<string>("playlistid"),
                 SubscriptionId = item.Value<string>("subscriptionid"),
+                AppStoreName = item.Value<string>("appstorename"),
+                IsPreload = item.Value<bool>("ispreload"),
+                Timezone = item.Value<string>("timezone"),
+                SnapshotValues = item["measures"] == null ? null : item["measures"].ToObject<Dictionary<string, string>>(),
+                Entity = item["entity"] == null ? null : item["entity"].ToObject<UserEventEntity>(),
 
                 // Search parameters
                 SearchTerm = item.Value<string>("searchterm"),
-                FromSuggestion = item.Value<bool>("fromsuggestion")
+                FromSuggestion = item.Value<bool?>("fromsuggestion")
             };
 
             // Comes back as "k1:v1 k2:v2 k3:v3"

@@ -199,7 +199,6 @@ namespace GarvaTo.MusicService.Endpoints
             }
 
             var venue = venueData.DeepClone().AsObject();
-            venue["images"] = new JsonArray();
             if (location != null)
             {
                 venue["distance"] = (int)Math.Round(Catalogue.DistanceKm(location[0], location[1], (double)venue["latitude"], (double)venue["longitude"]));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Threading.Tasks;
 using GarvaTo.Commands;
@@ -124,14 +125,14 @@ namespace GarvaTo.Private.Commands
 
             if (StartDate != null)
             {
-                // Dates go out as yyyy-MM-dd, for example 2 March 2014 becomes "2014-03-02". The
-                // time of day is dropped.
-                queryParams.Add("startdate", StartDate.Value.ToString("yyyy-MM-dd"));
+                // Dates go out as yyyy-MM-dd in the Gregorian calendar, for example 2 March 2014
+                // becomes "2014-03-02". The time of day is dropped.
+                queryParams.Add("startdate", StartDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             }
 
             if (EndDate != null)
             {
-                queryParams.Add("enddate", EndDate.Value.ToString("yyyy-MM-dd"));
+                queryParams.Add("enddate", EndDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             }
 
             return queryParams;

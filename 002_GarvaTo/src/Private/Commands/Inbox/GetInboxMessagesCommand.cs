@@ -2,6 +2,7 @@ namespace GarvaTo.Private.Commands.Inbox
 {
   using System;
   using System.Collections.Generic;
+  using System.Globalization;
   using System.Text;
   using GarvaTo.Commands;
   using GarvaTo.Private.Types.Inbox;
@@ -57,12 +58,12 @@ namespace GarvaTo.Private.Commands.Inbox
       if (this.StartDate != null)
       {
         // Only the date part is sent, for example 2015-03-07; the time of day is dropped.
-        queryParams.Add(new KeyValuePair<string, string>("startdate", this.StartDate.Value.ToString("yyyy-MM-dd")));
+        queryParams.Add(new KeyValuePair<string, string>("startdate", this.StartDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)));
       }
 
       if (this.EndDate != null)
       {
-        queryParams.Add(new KeyValuePair<string, string>("enddate", this.EndDate.Value.ToString("yyyy-MM-dd")));
+        queryParams.Add(new KeyValuePair<string, string>("enddate", this.EndDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)));
       }
 
       return queryParams;

@@ -72,9 +72,7 @@ namespace GarvaTo.Private.Commands.Relationships
                 throw new ArgumentNullException("UserId");
             }
 
-            // UserId is inserted by string.Format and then used as the format string itself, so
-            // braces in the id would affect AppendFormat.
-            uri.AppendFormat(string.Format("users/{0}/taste/genres", UserId));
+            uri.AppendFormat("users/{0}/taste/genres", UserId);
         }
 
         /// <summary>

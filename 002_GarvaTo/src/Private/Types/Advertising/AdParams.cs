@@ -1,3 +1,4 @@
+using System.Globalization;
 using GarvaTo.Types;
 using Newtonsoft.Json.Linq;
 
@@ -49,19 +50,19 @@ namespace GarvaTo.Private.Types.Advertising
 
             // The id, trigger and platform are always written, even when the id is null.
             payload.Add("opaqueid", this.AdvertisingId);
-            // Enum names are lower-cased using the current culture.
-            payload.Add("trigger", this.Trigger.ToString().ToLower());
-            payload.Add("platform", this.Platform.ToString().ToLower());
+            // Enum names are lower-cased with the invariant culture.
+            payload.Add("trigger", this.Trigger.ToString().ToLowerInvariant());
+            payload.Add("platform", this.Platform.ToString().ToLowerInvariant());
 
             if (this.Latitude.HasValue)
             {
-                // Numbers are written as strings formatted with the current culture, so the
-                // decimal separator can vary by device locale.
-                payload.Add("lat", this.Latitude.Value.ToString());
+                // Numbers are written as strings with the invariant culture, so the decimal
+                // separator is always a point.
+                payload.Add("lat", this.Latitude.Value.ToString(CultureInfo.InvariantCulture));
             }
             if (this.Longitude.HasValue)
             {
-                payload.Add("long", this.Longitude.Value.ToString());
+                payload.Add("long", this.Longitude.Value.ToString(CultureInfo.InvariantCulture));
             }
             if (this.Width.HasValue)
             {

@@ -2,6 +2,7 @@ namespace GarvaTo.Private.Types.ClientLogs
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using Newtonsoft.Json.Linq;
     /// <summary>
     /// Client log entry. ToJToken builds the body sent to the server.
@@ -76,7 +77,7 @@ namespace GarvaTo.Private.Types.ClientLogs
             token.Add(new JProperty("message", Message));
             // Changed to UTC first, with the offset written literally as +0000. A Date of
             // Unspecified kind is treated as local time by ToUniversalTime.
-            token.Add(new JProperty("datetime", Date.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss+0000")));
+            token.Add(new JProperty("datetime", Date.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss+0000", CultureInfo.InvariantCulture)));
 
             // "stack" is left out when there is no trace, so it is never sent as null.
             if (this.StackTrace != null)

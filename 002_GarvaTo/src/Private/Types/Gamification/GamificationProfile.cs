@@ -236,9 +236,8 @@ namespace GarvaTo.Private.Types.Gamification
                 dateOfBirth = dob;
             }
 
-            // The counts are read as plain Int32, so a missing key gives 0, not null; the nullable
-            // properties are therefore set whenever a profile is parsed and are written back by
-            // ToJObject.
+            // The counts are read as nullable, so a missing key stays null and is not written back
+            // by ToJObject.
             var result = new GamificationProfile
                          {
                              Avatar = avatar,
@@ -248,13 +247,13 @@ namespace GarvaTo.Private.Types.Gamification
                              Gamertag = item.Value<string>(GamertagKey),
                              IsMe = item.Value<bool>(IsMeKey),
                              Participating = item.Value<bool>(ParticipatingKey),
-                             Points = item.Value<Int32>(PointsKey),
-                             PointsToNextLevel = item.Value<Int32>(PointsToNextLevelKey),
-                             NextLevelPoints = item.Value<Int32>(NextLevelPointsKey),
-                             LevelPoints = item.Value<Int32>(LevelPointsKey),
-                             Level = item.Value<Int32>(LevelKey),
-                             Plays = item.Value<Int32>(PlaysKey),
-                             Rank = item.Value<Int32>(RankKey),
+                             Points = item.Value<Int32?>(PointsKey),
+                             PointsToNextLevel = item.Value<Int32?>(PointsToNextLevelKey),
+                             NextLevelPoints = item.Value<Int32?>(NextLevelPointsKey),
+                             LevelPoints = item.Value<Int32?>(LevelPointsKey),
+                             Level = item.Value<Int32?>(LevelKey),
+                             Plays = item.Value<Int32?>(PlaysKey),
+                             Rank = item.Value<Int32?>(RankKey),
                              UserIdHash = item.Value<string>(UserIdHashKey),
                              UserId = item.Value<string>(UserIdKey),
                              Gender = gender,

@@ -99,11 +99,16 @@ namespace GarvaTo.Private.Types.Gigs
         }
 
         /// <summary>
-        /// Only the array's null elements are skipped. A JSON null element can still give a null
-        /// string.
+        /// A missing array gives an empty list. Only the array's null elements are skipped; a JSON
+        /// null element can still give a null string.
         /// </summary>
         static IList<string> CreateStrings(JArray array)
         {
+            if (array == null)
+            {
+                return new List<string>();
+            }
+
             return array.Where(item => item != null).Select(item => item.Value<String>()).ToList();
         }
         #endregion

@@ -33,8 +33,8 @@ namespace GarvaTo.Private.Types.Advertising.Vast
             var nonLinear = new NonLinearAd();
 
             nonLinear.MaintainAspectRatio = nonLinearAd.Value<bool>("maintainaspectratio");
-            // The token must convert to TimeSpan; a missing key gives TimeSpan.Zero.
-            nonLinear.MinSuggestedDuration = nonLinearAd.Value<TimeSpan>("minsuggestedduration");
+            // Clock text such as "00:00:15" is parsed; a missing key gives TimeSpan.Zero.
+            nonLinear.MinSuggestedDuration = (TimeSpan?)nonLinearAd["minsuggestedduration"] ?? TimeSpan.Zero;
             nonLinear.Scalable = nonLinearAd.Value<bool>("scalable");
 
             // Non-linear ads read their click-through from "nonlinearclickthrough".

@@ -306,8 +306,8 @@ namespace GarvaTo.Types
                 AppStoreName = item.Value<string>("appstorename"),
                 IsPreload = item.Value<bool>("ispreload"),
                 Timezone = item.Value<string>("timezone"),
-                SnapshotValues = item["measures"] == null ? null : item["measures"].ToObject<Dictionary<string, string>>(),
-                Entity = item["entity"] == null ? null : item["entity"].ToObject<UserEventEntity>(),
+                SnapshotValues = item["measures"]?.ToObject<Dictionary<string, string>>(),
+                Entity = item["entity"]?.ToObject<UserEventEntity>(),
 
                 // Search parameters
                 SearchTerm = item.Value<string>("searchterm"),

@@ -70,8 +70,6 @@ namespace GarvaTo.Player
         {
             Logger.Debug(this, "OpenConnection called");
 
-            bool result = false;
-
             bool cancelled = false;
             int retryCount = 0;
 
@@ -148,9 +146,8 @@ namespace GarvaTo.Player
                 await Task.Delay(openWaitMs);
             }
 
-            // Reached only when every attempt threw; result is never changed, so this is always
-            // false.
-            return result;
+            // Reached only when every attempt threw.
+            return false;
         }
 
         /// <summary>

@@ -280,7 +280,7 @@ namespace GarvaTo.Player
 
                     _client = new HttpClient(new NativeMessageHandler());
 
-                    _request = new HttpRequestMessage(HttpMethod.Get, (_uri));
+                    _request = new HttpRequestMessage(HttpMethod.Get, _uri);
 
                     // A range header is sent when resuming from a non-zero offset before the end,
                     // or whenever a maximum range is set, even at offset zero.
@@ -325,7 +325,7 @@ namespace GarvaTo.Player
                     }
                     //Stream will contain the downloaded chunk only
                     _stream = await _response.Content.ReadAsStreamAsync();
-                    Logger.Debug(this, "OpenConnection - stream returned", new object[0]);
+                    Logger.Debug(this, "OpenConnection - stream returned");
                     // The offset advances only after a successful open, so Read resumes from the
                     // last byte that was actually delivered.
                     _offset = offset;
@@ -424,7 +424,7 @@ namespace GarvaTo.Player
             }
 
             // An unknown length is reported as 0.
-            return _length != null ? (long)_length : 0;
+            return _length ?? 0;
         }
 
         /// <summary>
@@ -492,7 +492,7 @@ namespace GarvaTo.Player
             }
             catch (Exception ex)
             {
-                // for consistency with FileMediaPlayerDownloader return 0 because this indicated failure
+                // for consistency with OfflineMediaPlayerDownloader return 0 because this indicated failure
                 Logger.Debug(this, "Error during Read {0}, try {1} of {2}", ex.Message, _numReadRetries, readRetryCount);
                 capturedException = ex;
             }

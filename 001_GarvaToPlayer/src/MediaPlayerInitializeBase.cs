@@ -49,7 +49,7 @@ namespace GarvaTo.Player
             // BASS_ERROR_ALREADY counts as success, so calling Initialize again on an already
             // started device returns true instead of failing.
             if (!Bass.BASS_Init(Bass.BASS_GetDevice(), 44100, BASSInit.BASS_DEVICE_DEFAULT, IntPtr.Zero)
-                && Bass.BASS_ErrorGetCode() != Un4seen.Bass.BASSError.BASS_ERROR_ALREADY)
+                && Bass.BASS_ErrorGetCode() != BASSError.BASS_ERROR_ALREADY)
             {
                 return false;
             }

@@ -40,7 +40,7 @@ namespace GarvaTo.Player
                     // Initialize still counts as success.
                     if (code != BASSError.BASS_OK && code != BASSError.BASS_ERROR_ALREADY)
                     {
-                        Logger.Debug(this, "Error loading plugin: {0} from {1}, error {2}", libraryName, library, Bass.BASS_ErrorGetCode());
+                        Logger.Debug(this, "Error loading plugin: {0} from {1}, error {2}", libraryName, library, code);
                         result = false;
                     }
                 }

@@ -76,8 +76,8 @@ namespace GarvaTo.Private.Types.Account
         {
             var acquireSubscriptionResponse = new AcquireSubscriptionResponse();
 
-            var subscriptionType = response.Value<string>("type");
-            switch (subscriptionType)
+            var responseType = response.Value<string>("type");
+            switch (responseType)
             {
                 case "paymentrequired":
                     acquireSubscriptionResponse.PaymentProductId = response.Value<string>("paymentproductid");

@@ -24,14 +24,14 @@ namespace GarvaTo.Private.Types.Account
             {
                 // Drops the leading "?" and splits on both separators, so names and values
                 // alternate; a value containing "=" shifts the pairs.
-                var array = responseUri.Query.Remove(0, 1).Split(new[] { '&', '=' });
-                for (var i = 0; i < array.Length; ++i)
+                var queryParts = responseUri.Query.Remove(0, 1).Split(new[] { '&', '=' });
+                for (var i = 0; i < queryParts.Length; ++i)
                 {
                     // Each index is checked against all three names; the following element is
                     // taken as the value.
-                    CheckForCodeParam(array, i, retVal);
-                    CheckForErrorDescriptionParam(array, i, retVal);
-                    CheckForErrorParam(array, i, retVal);
+                    CheckForCodeParam(queryParts, i, retVal);
+                    CheckForErrorDescriptionParam(queryParts, i, retVal);
+                    CheckForErrorParam(queryParts, i, retVal);
                 }
             }
             return retVal;

@@ -8,7 +8,7 @@ namespace GarvaTo.Private.Types.Account
     /// </summary>
     public static class DateTimeExtensions
     {
-        static readonly Regex Expr =
+        static readonly Regex DurationPattern =
             new Regex(@"(-?)P((\d{1,4})Y)?((\d{1,4})M)?((\d{1,4})D)?(T((\d{1,4})H)?((\d{1,4})M)?((\d{1,4})(\.\d{1,3})?S)?)?", RegexOptions.CultureInvariant);
 
         /// <summary>
@@ -18,7 +18,7 @@ namespace GarvaTo.Private.Types.Account
         public static DateTime Add(this DateTime originalTime, string value)
         {
             var positiveDuration = value[0] != '-';
-            var findings = Expr.Matches(value);
+            var findings = DurationPattern.Matches(value);
             var match = findings[0];
 
             // Maps a regex group number to its signed integer value. An absent group gives 0.

@@ -15,11 +15,11 @@ namespace GarvaTo.Private.Types.Account
                 return null;
             }
 
-            var registeredAsUnlimitedMusicDevice = token.Value<string>("registeredfor");
+            var registeredFor = token.Value<string>("registeredfor");
             return new Device
             {
                 Id = token.Value<string>("id"),
-                IsDeviceRegistered = registeredAsUnlimitedMusicDevice != null ? registeredAsUnlimitedMusicDevice.Equals("unlimitedmusic", StringComparison.OrdinalIgnoreCase) : false
+                IsDeviceRegistered = registeredFor != null ? registeredFor.Equals("unlimitedmusic", StringComparison.OrdinalIgnoreCase) : false
             };
         }
     }

@@ -144,9 +144,9 @@ namespace GarvaTo.Private.Types.Account
                 Description != offering.Description ||
                 ClientDescription != offering.ClientDescription ||
                 Order != offering.Order ||
-                (object)FreeTrial != (object)offering.FreeTrial ||
+                FreeTrial != offering.FreeTrial ||
                 HasFeatureDescriptionsChangedRelativeTo(offering.FeatureDescriptions) ||
-                (object)Bundle != (object)offering.Bundle;
+                Bundle != offering.Bundle;
         }
 
         /// <summary>

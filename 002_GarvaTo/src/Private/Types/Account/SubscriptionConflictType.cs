@@ -1,7 +1,7 @@
 namespace GarvaTo.Private.Types.Account
 {
     /// <summary>
-    /// Whenever clients call lib's SubscribeAsync() method, the server needs to carry out validation and return relevant response.
+    /// Whenever clients call lib's AcquireSubscriptionAsync() method, the server needs to carry out validation and return relevant response.
     /// Below are possible conflict types:
     /// </summary>
     public enum SubscriptionConflictType

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarvaTo.Commands;
 using GarvaTo.Internal;
 using GarvaTo.Internal.Parsing;
 using Newtonsoft.Json.Linq;
@@ -37,9 +36,7 @@ namespace GarvaTo.Private.Types.Advertising
             var trackersField = item.Value<JArray>("impressiontrackers");
             var impressionTrackers = trackersField != null
                                          ? new ArrayJsonProcessor().ParseList(
-                                             trackersField, null,
-                                             new MusicClientCommand.JTokenConversionDelegate<Uri>(
-                                                 ImpressionTrackerFromJToken))
+                                             trackersField, null, ImpressionTrackerFromJToken)
                                          : new List<Uri>();
 
             return new Ad { Type = type, ContentUri = contentUri, ClickThroughUri = clickThroughUri, TrackingUri = trackingUri, ImpressionTrackers = impressionTrackers };

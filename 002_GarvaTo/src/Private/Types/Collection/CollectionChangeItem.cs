@@ -23,9 +23,8 @@ namespace GarvaTo.Private.Types.Collection
 
         public JToken ToJToken(IMusicClientSettings settings = null)
         {
-            // The action name is sent in lower case; the ids array is added as one element, so how
-            // it serialises depends on Json.NET's handling of a string array inside a JArray.
-            return new JObject { { "action", this.Action.ToString().ToLowerInvariant() }, { "ids", new JArray { (object)ItemIds } } };
+            // The action name is sent in lower case; Json.NET adds each id as its own array element.
+            return new JObject { { "action", this.Action.ToString().ToLowerInvariant() }, { "ids", new JArray { ItemIds } } };
         }
     }
 }

@@ -78,12 +78,12 @@ namespace GarvaTo.Private.Types.Config
             configuration.IsHighQualityAudioDefaultOverWifi = content.Value<bool?>("hqaudiowifidefaulton");
             configuration.IsGarvaToEnabled = content.Value<bool>("garvatoenabled");
             configuration.IsShareMixesEnabled = content.Value<bool>("sharemixes");
-            configuration.SkipSettings = GarvaTo.Private.Types.Config.SkipSettings.FromJToken(content.SelectToken("skipsallowed"));
+            configuration.SkipSettings = SkipSettings.FromJToken(content.SelectToken("skipsallowed"));
             configuration.IsTwoGDownloadsEnabled = content.Value<bool>("downloadsover2genabled");
             configuration.Advertising = AdvertisingSettings.FromJToken(content.SelectToken("advertising"));
             configuration.IsTrackThumbsEnabled = content.Value<bool>("trackthumbsenabled");
             configuration.ParentalAdvisory = content.Value<bool>("parentaladvisory");
-            configuration.OnDemandSettings = GarvaTo.Private.Types.Config.OnDemandSettings.FromJToken(content.SelectToken("ondemandtracks"));
+            configuration.OnDemandSettings = OnDemandSettings.FromJToken(content.SelectToken("ondemandtracks"));
             configuration.IsSeedOnlyArtistMixAllowed = content.Value<bool>("seedonlyartistmix");
             configuration.AreVouchersEnabled = content.Value<bool>("vouchersenabled");
 
@@ -151,7 +151,7 @@ namespace GarvaTo.Private.Types.Config
         {
             // The count check plus the intersect check treat clients as a set in any order;
             // Intersect drops duplicates, so a list holding a repeat always reports a change.
-            if (features == null || this.IsCreateRadioEnabled != features.IsCreateRadioEnabled || this.EnabledClients.Count != features.EnabledClients.Count || EnabledClientsContainsSameClientsAs(features.EnabledClients) != this.EnabledClients.Count || this.IsHighQualityAudioEnabled != features.IsHighQualityAudioEnabled || this.IsHighQualityAudioDefaultOverCellular != features.IsHighQualityAudioDefaultOverCellular || this.IsHighQualityAudioDefaultOverWifi != features.IsHighQualityAudioDefaultOverWifi || this.IsGarvaToEnabled != features.IsGarvaToEnabled || this.OfflineStationLimit != features.OfflineStationLimit || this.SkipSettings.HasChangedRelativeTo(features.SkipSettings) || (this.OnDemandSettings != null && this.OnDemandSettings.HasChangedRelativeTo(features.OnDemandSettings)) || this.IsTwoGDownloadsEnabled != features.IsTwoGDownloadsEnabled || this.IsSeedOnlyArtistMixAllowed != features.IsSeedOnlyArtistMixAllowed || this.AreVouchersEnabled != features.AreVouchersEnabled)
+            if (features == null || this.IsCreateRadioEnabled != features.IsCreateRadioEnabled || this.EnabledClients.Count != features.EnabledClients.Count || CountEnabledClientsSharedWith(features.EnabledClients) != this.EnabledClients.Count || this.IsHighQualityAudioEnabled != features.IsHighQualityAudioEnabled || this.IsHighQualityAudioDefaultOverCellular != features.IsHighQualityAudioDefaultOverCellular || this.IsHighQualityAudioDefaultOverWifi != features.IsHighQualityAudioDefaultOverWifi || this.IsGarvaToEnabled != features.IsGarvaToEnabled || this.OfflineStationLimit != features.OfflineStationLimit || this.SkipSettings.HasChangedRelativeTo(features.SkipSettings) || (this.OnDemandSettings != null && this.OnDemandSettings.HasChangedRelativeTo(features.OnDemandSettings)) || this.IsTwoGDownloadsEnabled != features.IsTwoGDownloadsEnabled || this.IsSeedOnlyArtistMixAllowed != features.IsSeedOnlyArtistMixAllowed || this.AreVouchersEnabled != features.AreVouchersEnabled)
             {
                 return true;
             }
@@ -162,7 +162,7 @@ namespace GarvaTo.Private.Types.Config
         /// <summary>
         /// Returns the number of distinct clients found in both lists.
         /// </summary>
-        int EnabledClientsContainsSameClientsAs(IEnumerable<DeviceType> featuresEnabledClients)
+        int CountEnabledClientsSharedWith(IEnumerable<DeviceType> featuresEnabledClients)
         {
             return this.EnabledClients.Intersect(featuresEnabledClients).Count();
         }

@@ -33,18 +33,18 @@ namespace GarvaTo.Private.Types.Advertising.Vast
 
             // Requires an "ad" object with an "inline" child; a missing one throws a
             // NullReferenceException below.
-            var adLogic = (JObject)vastAd.Value<JObject>("ad")
+            var inlineAd = vastAd.Value<JObject>("ad")
                 .Value<JObject>("inline");
 
-            var error = adLogic.Value<string>("error");
+            var error = inlineAd.Value<string>("error");
 
             return new VastAd
             {
                 Id = vastAd.Value<JObject>("ad").Value<string>("id"),
-                AdSystem = AdSystem.FromJToken(adLogic.Value<JToken>("adsystem")),
-                Creatives = Creative.FromJArray(adLogic.Value<JArray>("creatives")),
+                AdSystem = AdSystem.FromJToken(inlineAd.Value<JToken>("adsystem")),
+                Creatives = Creative.FromJArray(inlineAd.Value<JArray>("creatives")),
                 ErrorUrl = error == null ? null :new Uri(error, UriKind.Absolute),
-                ImpressionUris = adLogic.Value<JArray>("impression").Select(token => new Uri(token.Value<string>("value"), UriKind.Absolute)).ToArray(),
+                ImpressionUris = inlineAd.Value<JArray>("impression").Select(token => new Uri(token.Value<string>("value"), UriKind.Absolute)).ToArray(),
                 OriginalJson = vastAd.ToString(Newtonsoft.Json.Formatting.None)
             };
         }

@@ -24,8 +24,6 @@ namespace GarvaTo.Private.Commands
         /// </summary>
         internal const string ApiVersion = "2.x/";
 
-        private string _apiVersion = ApiVersion;
-
         /// <summary>
         /// The user history event collection
         /// </summary>
@@ -50,7 +48,7 @@ namespace GarvaTo.Private.Commands
 
         internal override string BaseApiVersion
         {
-            get { return this._apiVersion; }
+            get { return ApiVersion; }
         }
 
         internal override bool GzipRequestBody

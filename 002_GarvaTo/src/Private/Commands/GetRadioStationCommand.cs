@@ -32,7 +32,7 @@ namespace GarvaTo.Private.Commands
         }
 
         /// <summary>
-        /// An empty MixId throws. The path has no trailing slash, unlike the other commands.
+        /// An empty MixId throws. The path has no trailing slash.
         /// </summary>
         internal override void AppendUriPath(System.Text.StringBuilder uri)
         {

@@ -56,7 +56,7 @@ namespace GarvaTo.Private.Commands
                             return new Response<bool>(rawResponse.StatusCode, true, base.RequestId);
 
                         // A 429 gives a normal response with false instead of an error.
-                        case (HttpStatusCode)429:
+                        case HttpStatusCode.TooManyRequests:
                             return new Response<bool>(rawResponse.StatusCode , false, base.RequestId);
                     }
                 }

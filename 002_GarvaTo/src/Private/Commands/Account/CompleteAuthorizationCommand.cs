@@ -89,7 +89,7 @@ namespace GarvaTo.Private.Commands.Account
             // sent.
             if (string.IsNullOrEmpty(State) || (string.IsNullOrEmpty(Token) && string.IsNullOrEmpty(Code)))
             {
-                throw new NotSupportedException(string.Format("The Token or Code with Scope must be provided"));
+                throw new NotSupportedException("The Token or Code with Scope must be provided");
             }
 
             queryStringParams.Add(new KeyValuePair<string, string>("state", State));

@@ -102,17 +102,17 @@ namespace GarvaTo.Private.Commands.Inbox
     /// <returns>A fragment of JSON encoded data to be sent to MusicServices.  Should be null if no body is to be sent.</returns>
     internal override string BuildRequestBody()
     {
-      JObject username = new JObject();
+      JObject body = new JObject();
       // The client type is sent as its enum member name; a value that is not a defined member
       // gives null.
-      username.Add("clienttype", Enum.GetName(typeof(NotificationClientType), this.ClientType));
-      username.Add("appid", this.AppId);
+      body.Add("clienttype", Enum.GetName(typeof(NotificationClientType), this.ClientType));
+      body.Add("appid", this.AppId);
       // NotificationToken must be set and absolute; AbsoluteUri throws on a relative URI, and a
       // null token throws here.
-      username.Add("notificationtoken", this.NotificationToken.AbsoluteUri);
-      username.Add("appversion", this.ClientVersion);
+      body.Add("notificationtoken", this.NotificationToken.AbsoluteUri);
+      body.Add("appversion", this.ClientVersion);
 
-      return username.ToString();
+      return body.ToString();
     }
 
     /// <summary>

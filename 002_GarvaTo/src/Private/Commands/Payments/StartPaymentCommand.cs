@@ -27,7 +27,7 @@ namespace GarvaTo.Private.Commands.Payments
         public Platform Platform { get; set; }
 
         /// <summary>
-        /// The MCC and MNC integers from the network carrier on which the payment is taking place. Deprecated.
+        /// The client session identifier.
         /// </summary>
         public string SessionHash { get; set; }
 
@@ -193,8 +193,7 @@ namespace GarvaTo.Private.Commands.Payments
                 body.Add(new JProperty("manufacturer", Manufacturer));
             }
 
-            // Unlike the other bodies, this one is serialized with the default indented
-            // formatting.
+            // The body is serialized with the default indented formatting.
             return body.ToString();
         }
 

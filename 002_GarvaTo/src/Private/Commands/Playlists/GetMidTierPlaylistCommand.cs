@@ -81,8 +81,7 @@ namespace GarvaTo.Private.Commands.Playlists
         /// </summary>
         internal async override Task<Dictionary<string, string>> BuildRequestHeadersAsync()
         {
-            var baseHeaders = await base.BuildRequestHeadersAsync();
-            var headers = baseHeaders;
+            var headers = await base.BuildRequestHeadersAsync();
             if (!string.IsNullOrEmpty(Etag))
             {
                 headers.Add("If-None-Match", string.Format("\"{0}\"", Etag));

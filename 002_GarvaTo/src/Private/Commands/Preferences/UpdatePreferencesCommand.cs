@@ -23,7 +23,7 @@ namespace GarvaTo.Private.Commands.Preferences
 
     /// <summary>
     /// Gets or sets the name of the preference.
-    /// If this is null or empty, all preferences within the expectedGroup are updated.
+    /// If this is null or empty, all preferences within the Group are updated.
     /// </summary>
     public string Name { get; set; }
 
@@ -78,11 +78,11 @@ namespace GarvaTo.Private.Commands.Preferences
     /// <returns>A fragment of JSON encoded data to be sent to Music Services.  Should be null if no body is to be sent.</returns>
     internal override string BuildRequestBody()
     {
-      JObject username = new JObject();
+      JObject body = new JObject();
       // The body is {"value": ...}; JProperty must be able to turn TValue into a JSON value.
-      username.Add(new JProperty("value", this.Value));
+      body.Add(new JProperty("value", this.Value));
 
-      return username.ToString();
+      return body.ToString();
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ namespace GarvaTo.Private.Commands.Relationships
         protected override bool TryParseResponse(Response<string> response, out bool result)
         {
             // 204 - removed relationship,  404 - no relationship to remove.
-            result = (int)response.StatusCode.Value == 204 || (int)response.StatusCode.Value == 404;
+            result = response.StatusCode.Value == System.Net.HttpStatusCode.NoContent || response.StatusCode.Value == System.Net.HttpStatusCode.NotFound;
 
             return true;
         }

@@ -57,8 +57,7 @@ namespace GarvaTo.Private.Commands.Relationships
                 case System.Net.HttpStatusCode.OK:
                     // StatusCode is nullable; HandleRawResponse only calls this when it has a
                     // value, so .Value is safe here.
-                    var nullableHttpStatusCode = response.StatusCode;
-                    relationshipResponse = ParseRelationshipResponse(nullableHttpStatusCode.Value, response);
+                    relationshipResponse = ParseRelationshipResponse(response.StatusCode.Value, response);
                     break;
                 case System.Net.HttpStatusCode.BadRequest:
                     // 400 means the artist is not known to the catalogue, whereas 404 means the

@@ -83,7 +83,7 @@ namespace GarvaTo.Private.Commands.Relationships
                 return new RelationshipResponse { IsArtistInCatalogue = true, Relationship = relationship };
             }
 
-            if ((int)httpStatusCode == 201)
+            if (httpStatusCode == HttpStatusCode.Created)
             {
                 return new RelationshipResponse { IsArtistInCatalogue = true };
             }

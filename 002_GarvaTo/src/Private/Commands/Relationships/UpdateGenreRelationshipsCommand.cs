@@ -100,7 +100,7 @@ namespace GarvaTo.Private.Commands.Relationships
             if (rawResponse.Succeeded)
             {
                 // Only 204 counts as success.
-                if (rawResponse.StatusCode.HasValue && (int)rawResponse.StatusCode.Value == 204)
+                if (rawResponse.StatusCode.HasValue && rawResponse.StatusCode.Value == System.Net.HttpStatusCode.NoContent)
                 {
                     return new Response(rawResponse.StatusCode, RequestId);
                 }

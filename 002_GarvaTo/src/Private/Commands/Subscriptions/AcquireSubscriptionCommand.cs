@@ -13,7 +13,7 @@ namespace GarvaTo.Private.Commands.Subscriptions
     /// Requests a subscription purchase for the user; the territory comes from the client settings,
     /// which is why RequiresCountryCode is false.
     /// </summary>
-    internal class AcquireSubscriptionCommand : JsonMusicClientCommand<Response<GarvaTo.Private.Types.Account.AcquireSubscriptionResponse>>
+    internal class AcquireSubscriptionCommand : JsonMusicClientCommand<Response<AcquireSubscriptionResponse>>
     {
         internal const string ApiVersion = "2.x/";
 
@@ -125,7 +125,7 @@ namespace GarvaTo.Private.Commands.Subscriptions
         /// CurrentSubscriptionLength is not sent to the service; it is copied onto the result so
         /// callers can compare the old and new subscription.
         /// </summary>
-        internal override Response<GarvaTo.Private.Types.Account.AcquireSubscriptionResponse> HandleRawResponse(Response<JObject> rawResponse)
+        internal override Response<AcquireSubscriptionResponse> HandleRawResponse(Response<JObject> rawResponse)
         {
             var response = ItemResponseHandler(rawResponse, AcquireSubscriptionResponse.FromDefaultJToken);
             // A failed or empty response has no result to annotate, so the length is copied only

@@ -54,8 +54,8 @@ namespace GarvaTo.Private.Commands.Subscriptions
                     case HttpStatusCode.OK:
                         if (IsValidContentType(rawResponse))
                         {
-                            // The result goes in the second constructor slot here, unlike the
-                            // other responses, which pass it third.
+                            // The result goes in the third constructor slot here, after a null
+                            // content type, unlike the other responses, which pass it second.
                             return new Response<PremiumOfferings>(rawResponse.StatusCode, null, PremiumOfferings.FromJToken(rawResponse.Result), RequestId, null, null);
                         }
                         break;

@@ -92,8 +92,8 @@ namespace GarvaTo.Private.Commands.Views
             // one without a body goes to the error handler.
             if (rawResponse.Result != null)
             {
-              var response = new UserHomeView { StoreNotFound = true };
-              return new Response<UserHomeView>(rawResponse.StatusCode, response, this.RequestId);
+              var notFoundView = new UserHomeView { StoreNotFound = true };
+              return new Response<UserHomeView>(rawResponse.StatusCode, notFoundView, this.RequestId);
             }
 
             break;

@@ -16,15 +16,12 @@ namespace GarvaTo.Types
         /// </summary>
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            var mixJObject = ((Mix)value).ToJToken(false);
-            mixJObject.WriteTo(writer);
+            ((Mix)value).ToJToken(false).WriteTo(writer);
         }
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            var mixJToken = JToken.Load(reader);
-
-            return Types.Mix.FromJTokenPrivate(mixJToken);
+            return Mix.FromJTokenPrivate(JToken.Load(reader));
         }
 
         /// <summary>

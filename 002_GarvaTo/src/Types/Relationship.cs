@@ -74,16 +74,16 @@ namespace GarvaTo.Types
             {
                 // Keys other than "favourite" and "unfavourite" are ignored. Relations keep the
                 // JSON property order.
-                foreach (var relationTypes in allRelationTypes)
+                foreach (var relationType in allRelationTypes)
                 {
-                    switch (relationTypes.Key)
+                    switch (relationType.Key)
                     {
                         case "favourite":
-                            result.Relations.Add(FavouriteRelation.FromJToken(relationTypes.Value));
+                            result.Relations.Add(FavouriteRelation.FromJToken(relationType.Value));
                             break;
 
                         case "unfavourite":
-                            result.Relations.Add(UnfavouriteRelation.FromJToken(relationTypes.Value));
+                            result.Relations.Add(UnfavouriteRelation.FromJToken(relationType.Value));
                             break;
                     }
                 }

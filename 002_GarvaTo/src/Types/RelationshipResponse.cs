@@ -1,7 +1,7 @@
 namespace GarvaTo.Types
 {
     /// <summary>
-    /// Represents the response to a RelationshipRequest.
+    /// Represents the response to a relationship request.
     /// </summary>
     public class RelationshipResponse
     {

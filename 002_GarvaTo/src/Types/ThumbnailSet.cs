@@ -37,19 +37,13 @@ namespace GarvaTo.Types
 
             var jThumbs = json.Value<JObject>();
 
-            var t50 = ExtractThumb(jThumbs, "50x");
-            var t100 = ExtractThumb(jThumbs, "100x");
-            var t200 = ExtractThumb(jThumbs, "200x");
-            var t320 = ExtractThumb(jThumbs, "320x");
-            var t640 = ExtractThumb(jThumbs, "640x");
-
             return new ThumbnailSet
             {
-                Thumb50Uri = t50,
-                Thumb100Uri = t100,
-                Thumb200Uri = t200,
-                Thumb320Uri = t320,
-                Thumb640Uri = t640,
+                Thumb50Uri = ExtractThumb(jThumbs, "50x"),
+                Thumb100Uri = ExtractThumb(jThumbs, "100x"),
+                Thumb200Uri = ExtractThumb(jThumbs, "200x"),
+                Thumb320Uri = ExtractThumb(jThumbs, "320x"),
+                Thumb640Uri = ExtractThumb(jThumbs, "640x"),
                 FocalPoint = ThumbnailFocalPoint.FromJToken(json.Value<JObject>("focalpoint"))
             };
         }

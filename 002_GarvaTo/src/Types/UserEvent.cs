@@ -228,7 +228,7 @@ namespace GarvaTo.Types
         /// </summary>
         public static UserEvent FromJTokenPrivate(JToken item, IMusicClientSettings settings = null)
         {
-            UserEvent newUI = new UserEvent
+            UserEvent userEvent = new UserEvent
             {
                 // Parse mandatory strings and standard enums
                 Action = ParseHelper.ParseEnumOrDefault<UserEventAction>(item.Value<string>("action"), UserEventAction.Unknown),
@@ -321,7 +321,7 @@ namespace GarvaTo.Types
             {
                 // "a:1 b:2" gives {"a":"1","b":"2"}.
                 string[] pairs = variants.Split(' ');
-                newUI.Variants = new Dictionary<string, string>();
+                userEvent.Variants = new Dictionary<string, string>();
 
                 // The possibility of malformed responses relies on us only splitting on words that are metadata, 
                 // in the case that one of our strings has a space, we would be in trouble
@@ -329,11 +329,11 @@ namespace GarvaTo.Types
                 {
                     // Pieces with no colon or more than one colon, such as "x" or "a:b:c", are
                     // dropped. Repeated keys make Add throw.
-                    string[] k = pair.Split(':');
+                    string[] keyAndValue = pair.Split(':');
 
-                    if (k.Count() == 2)
+                    if (keyAndValue.Count() == 2)
                     {
-                        newUI.Variants.Add(k[0], k[1]);
+                        userEvent.Variants.Add(keyAndValue[0], keyAndValue[1]);
                     }
                 }
             }
@@ -343,17 +343,17 @@ namespace GarvaTo.Types
 
             if (resultCounts != null)
             {
-                newUI.ResultCounts = new Dictionary<UserEventCount, int>();
+                userEvent.ResultCounts = new Dictionary<UserEventCount, int>();
 
                 // Names that do not parse map to None. Two unrecognised names therefore collide on
                 // None and make Add throw.
                 foreach (JProperty property in resultCounts.Children())
                 {
-                    newUI.ResultCounts.Add(ParseHelper.ParseEnumOrDefault<UserEventCount>(property.Name, UserEventCount.None), property.Value.Value<int>());
+                    userEvent.ResultCounts.Add(ParseHelper.ParseEnumOrDefault<UserEventCount>(property.Name, UserEventCount.None), property.Value.Value<int>());
                 }
             }
 
-            return newUI;
+            return userEvent;
         }
 
         /// <summary>

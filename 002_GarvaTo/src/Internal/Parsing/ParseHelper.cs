@@ -16,8 +16,7 @@ namespace GarvaTo.Internal.Parsing
         /// </summary>
         internal static T ParseEnumOrDefault<T>(string value, T defaultValue) where T : struct
         {
-            T? result = ParseNullableEnumOrDefault<T>(value);
-            return result ?? defaultValue;
+            return ParseNullableEnumOrDefault<T>(value) ?? defaultValue;
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace GarvaTo.Internal.Request
         /// </summary>
         public DateTime ServerTimeUtc { get; private set; }
 
-        public async Task<GarvaTo.Response<T>> SendRequestAsync<T>(MusicClientCommand command, IMusicClientSettings settings, List<KeyValuePair<string, string>> queryParams, Func<string, T> rawDataHandler, Dictionary<string, string> requestHeaders, CancellationToken? cancellationToken)
+        public async Task<Response<T>> SendRequestAsync<T>(MusicClientCommand command, IMusicClientSettings settings, List<KeyValuePair<string, string>> queryParams, Func<string, T> rawDataHandler, Dictionary<string, string> requestHeaders, CancellationToken? cancellationToken)
         {
             var request = new HttpRequestMessage(command.HttpMethod, this.UriBuilder.BuildUri(command, settings, queryParams));
             var headers = await command.BuildRequestHeadersAsync().ConfigureAwait(false) ?? new Dictionary<string, string>();
@@ -80,7 +80,7 @@ namespace GarvaTo.Internal.Request
                     command.SetAdditionalResponseInfo(new ResponseInfo(replyHeaders));
                     string text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                     var contentType = response.Content.Headers.ContentType;
-                    return new GarvaTo.Response<T>(
+                    return new Response<T>(
                         response.StatusCode,
                         contentType == null ? null : contentType.MediaType,
                         rawDataHandler(text),
@@ -92,7 +92,7 @@ namespace GarvaTo.Internal.Request
             catch (Exception ex) when (ex is HttpRequestException || ex is OperationCanceledException || ex is IOException)
             {
                 DebugLogger.Instance.WriteException(ex, new KeyValuePair<string, string>("uri", request.RequestUri.ToString()));
-                return new GarvaTo.Response<T>(null, ex, null, command.RequestId);
+                return new Response<T>(null, ex, null, command.RequestId);
             }
         }
 

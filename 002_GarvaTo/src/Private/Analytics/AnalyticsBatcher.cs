@@ -244,8 +244,8 @@ namespace GarvaTo.Private.Analytics
             if (!_initialised)
             {
                 // A missing file is a normal first run; the queue simply starts empty.
-                var shouldBeCached = await _serializer.ExistsAsync(FgCacheFileName, isExternalStorage: false);
-                if (shouldBeCached)
+                var cacheFileExists = await _serializer.ExistsAsync(FgCacheFileName, isExternalStorage: false);
+                if (cacheFileExists)
                 {
                     var events = await _serializer.LoadAsync<UserEvent[]>(FgCacheFileName);
                     if (events != null)

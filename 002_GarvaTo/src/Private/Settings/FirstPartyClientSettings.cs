@@ -10,8 +10,7 @@ namespace GarvaTo.Private.Settings
     public abstract class FirstPartyClientSettings : IMusicClientSettings
     {
         /// <summary>
-        /// Base settings shared by first-party apps. Subclasses supply the user agent, country and
-        /// language.
+        /// Backing field for Logger.
         /// </summary>
         private IClientLogger _logger;
 

@@ -33,10 +33,10 @@ namespace GarvaTo.Private.Views
 
             mappings.Add("TopAlbums", delegate(JToken token) { TopAlbums = ParseNamedList(token, Product.FromJTokenPrivate, "items"); });
 
-            mappings.Add("SimilarArtists", delegate(JToken token) { SimilarArtists = ParseNamedList(token, GarvaTo.Types.Artist.FromJTokenPrivate, "items"); });
+            mappings.Add("SimilarArtists", delegate(JToken token) { SimilarArtists = ParseNamedList(token, Artist.FromJTokenPrivate, "items"); });
 
             // This slot holds a single artist object, not a list.
-            mappings.Add("Artist", token => ArtistDetails = GarvaTo.Types.Artist.FromJTokenPrivate(token));
+            mappings.Add("Artist", token => ArtistDetails = Artist.FromJTokenPrivate(token));
 
             mappings.Add("Tweets", delegate(JToken token)
                 {
@@ -59,7 +59,7 @@ namespace GarvaTo.Private.Views
 
             mappings.Add("Mixes", delegate(JToken token)
                 {
-                    Mixes = ParseNamedList(token, GarvaTo.Types.Mix.FromJTokenPrivate, "items");
+                    Mixes = ParseNamedList(token, Mix.FromJTokenPrivate, "items");
                 });
 
             // The properties above are set only by these actions or by callers. One whose slot
@@ -85,12 +85,12 @@ namespace GarvaTo.Private.Views
         /// <summary>
         /// Gets or sets the list of artists similar to the artist.
         /// </summary>
-        public List<GarvaTo.Types.Artist> SimilarArtists { get; set; }
+        public List<Artist> SimilarArtists { get; set; }
 
         /// <summary>
         /// Gets or sets the details of the artist.
         /// </summary>
-        public GarvaTo.Types.Artist ArtistDetails { get; set; }
+        public Artist ArtistDetails { get; set; }
 
         /// <summary>
         /// Gets or sets the list of the artist's tweets.
@@ -120,7 +120,7 @@ namespace GarvaTo.Private.Views
         /// <summary>
         /// Gets or sets the Radios.
         /// </summary>
-        public List<GarvaTo.Types.Mix> Mixes { get; set; }
+        public List<Mix> Mixes { get; set; }
 
         internal override string ViewPath
         {

@@ -25,15 +25,15 @@ namespace GarvaTo.Private.Views
             Dictionary<string, Action<JToken>> mappings = new Dictionary<string, Action<JToken>>(StringComparer.OrdinalIgnoreCase);
 
             // Featured stations are parsed as single Mix items from the slot's "items" list.
-            mappings.Add("radioStations", delegate(JToken token) { FeaturedRadioStations = ParseNamedList(token, GarvaTo.Types.Mix.FromJTokenPrivate, "items"); });
+            mappings.Add("radioStations", delegate(JToken token) { FeaturedRadioStations = ParseNamedList(token, Mix.FromJTokenPrivate, "items"); });
             
             // Group slots use MixGroup.FromJToken, while GroupedMixesView uses
             // MixGroup.FromJTokenPrivate.
-            mappings.Add("genreRadioGroups", delegate(JToken token) { GenreRadioGroups = ParseNamedList(token, GarvaTo.Types.MixGroup.FromJToken, "items"); });
+            mappings.Add("genreRadioGroups", delegate(JToken token) { GenreRadioGroups = ParseNamedList(token, MixGroup.FromJToken, "items"); });
 
             // The "generalRadioGroups" slot fills CategoryRadioGroups, so the slot name and the
             // property name differ.
-            mappings.Add("generalRadioGroups", delegate(JToken token) { CategoryRadioGroups = ParseNamedList(token, GarvaTo.Types.MixGroup.FromJToken, "items"); });
+            mappings.Add("generalRadioGroups", delegate(JToken token) { CategoryRadioGroups = ParseNamedList(token, MixGroup.FromJToken, "items"); });
 
             SlotParseMappings = mappings;
         }
@@ -43,17 +43,17 @@ namespace GarvaTo.Private.Views
         /// <summary>
         /// Gets or sets the list of featured Radio stations.
         /// </summary>
-        public List<GarvaTo.Types.Mix> FeaturedRadioStations { get; set; }
+        public List<Mix> FeaturedRadioStations { get; set; }
 
         /// <summary>
         /// Gets or sets the list of genre based Radio groups.
         /// </summary>
-        public List<GarvaTo.Types.MixGroup> GenreRadioGroups { get; set; }
+        public List<MixGroup> GenreRadioGroups { get; set; }
 
         /// <summary>
         /// Gets or sets the list of category base Radio groups.
         /// </summary>
-        public List<GarvaTo.Types.MixGroup> CategoryRadioGroups { get; set; }
+        public List<MixGroup> CategoryRadioGroups { get; set; }
 
         #endregion
 

@@ -24,7 +24,7 @@ namespace GarvaTo.Private.Views
             Dictionary<string, Action<JToken>> mappings = new Dictionary<string, Action<JToken>>(StringComparer.OrdinalIgnoreCase);
 
             // The Artist slot holds a single object, not a list.
-            mappings.Add("Artist", token => ArtistDetails = GarvaTo.Types.Artist.FromJTokenPrivate(token));
+            mappings.Add("Artist", token => ArtistDetails = Artist.FromJTokenPrivate(token));
 
             // Both list slots keep their entries under "items".
             mappings.Add("TopSongs", delegate(JToken token) { TopSongs = ParseNamedList(token, Product.FromJTokenPrivate, "items"); });
@@ -39,7 +39,7 @@ namespace GarvaTo.Private.Views
         /// <summary>
         /// Gets or sets the details of the artist.
         /// </summary>
-        public GarvaTo.Types.Artist ArtistDetails { get; set; }
+        public Artist ArtistDetails { get; set; }
 
         /// <summary>
         /// Gets or sets the list of the artist's top songs.

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 namespace GarvaTo.Private.Types.FTU
 {
     /// <summary>
-    /// Represents data retrieved after a call to the IUserService.GetFtuAsync() function.
+    /// Represents data retrieved after a call to the IMusicClient.GetDeviceFTUDataAsync() function.
     /// </summary>
     public sealed class Ftu
     {

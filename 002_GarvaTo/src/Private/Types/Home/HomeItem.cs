@@ -202,11 +202,8 @@ namespace GarvaTo.Private.Types.Home
             }
 
             // A missing score reads as zero.
-            int likeScore = json.Value<int>("likescore");
-            item.Mix.LikeScore = likeScore;
-
-            int playScore = json.Value<int>("playscore");
-            item.Mix.PlayScore = playScore;
+            item.Mix.LikeScore = json.Value<int>("likescore");
+            item.Mix.PlayScore = json.Value<int>("playscore");
 
             return true;
         }

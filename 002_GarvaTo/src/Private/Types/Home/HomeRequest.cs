@@ -12,7 +12,7 @@ namespace GarvaTo.Private.Types.Home
     {
         /// <summary>
         /// Gets or sets the timestamp (also known as the chain-token).
-        /// The value will be returned through a call to GetHomeAsync when there is no more homescreen data to retrieve.
+        /// The value will be returned through a call to GetHomescreenAsync when there is no more homescreen data to retrieve.
         /// </summary>
         public DateTime? Timestamp { get; set; }
 

@@ -33,7 +33,7 @@ namespace GarvaTo.Private.Types.Home
 
         /// <summary>
         /// Gets or sets the timestamp associated with this homescreen response. This value is also known as the chain-token, and should be passed
-        /// along to GetHomeAsync for the next request when there is more data available.
+        /// along to GetHomescreenAsync for the next request when there is more data available.
         /// </summary>
         public DateTime Timestamp { get; set; }
 

@@ -108,18 +108,18 @@ namespace GarvaTo.Private.Types.Inbox
             };
 
             // The source is read only when a "message" object is present.
-            var rssMessageSource = message == null
+            var sourceToken = message == null
                 ? null
                 : token.Value<JToken>("source");
 
-            var messageSourceType = rssMessageSource == null
+            var messageSourceType = sourceToken == null
                 ? string.Empty
-                : rssMessageSource.Value<string>("type");
+                : sourceToken.Value<string>("type");
 
             // Only artist sources are parsed; any other source type leaves Source null.
             if (messageSourceType == "musicartist")
             {
-                response.Source = Artist.FromJToken(rssMessageSource, settings);
+                response.Source = Artist.FromJToken(sourceToken, settings);
             }
 
             ParseLinks(token, response);

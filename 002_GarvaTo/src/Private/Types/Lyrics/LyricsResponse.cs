@@ -76,8 +76,8 @@ namespace GarvaTo.Private.Types.Lyrics
                             new
                                 {
                                     Line = lrc.Value<string>("line"),
-                                    TimeRemaining = lrc.Value<long>("milliseconds"),
-                                }).OrderBy(l => l.TimeRemaining).ToList();
+                                    Milliseconds = lrc.Value<long>("milliseconds"),
+                                }).OrderBy(l => l.Milliseconds).ToList();
 
                     // An empty "lrc" array gives an empty list, not null, so IsEmpty returns
                     // false.
@@ -85,7 +85,7 @@ namespace GarvaTo.Private.Types.Lyrics
                     for (int i = 0; i < lines.Count; i++)
                     {
                         var line = lines[i];
-                        response.SyncedLyrics.Add(new LyricLine(line.Line, line.TimeRemaining, i));
+                        response.SyncedLyrics.Add(new LyricLine(line.Line, line.Milliseconds, i));
                     }
                 }
                 else if (property.Name == "provider")

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 namespace GarvaTo.Private.Types.Payments
 {
     /// <summary>
-    /// Represents the response returned after calling the IPaymentsService.StartPaymentAsync function
+    /// Represents the response returned after calling the IMusicClient.StartPaymentAsync function
     /// </summary>
     public sealed class StartPaymentResponse
     {

@@ -53,8 +53,7 @@ namespace GarvaTo.Private.Types.Radio
 
             if (Mode != PlaySessionDiscoveryMode.Default)
             {
-                // The mode is written in lower case, e.g. a Mode named Discovery is sent as
-                // "discovery".
+                // The mode is written in lower case, e.g. Adventurous is sent as "adventurous".
                 obj.Add("mode", Mode.ToString().ToLowerInvariant());
             }
 

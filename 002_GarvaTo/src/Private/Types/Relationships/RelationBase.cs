@@ -24,11 +24,9 @@ namespace GarvaTo.Private.Types.Relationships
         {
             T result = new T();
 
-            var tempRelation = (RelationBase)result;
-
             // Reads the key as nullable first so that an absent or null timestamp gives null
             // instead of throwing.
-            tempRelation.Timestamp = (token.Value<DateTime?>("timestamp") != null) ? token.Value<DateTime>("timestamp") : (DateTime?)null;
+            result.Timestamp = (token.Value<DateTime?>("timestamp") != null) ? token.Value<DateTime>("timestamp") : (DateTime?)null;
 
             return result;
         }

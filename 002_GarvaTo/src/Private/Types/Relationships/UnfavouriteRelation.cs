@@ -24,7 +24,7 @@ namespace GarvaTo.Private.Types.Relationships
         internal static new UnfavouriteRelation FromJToken(JToken token)
         {
             UnfavouriteRelation result = FromJToken<UnfavouriteRelation>(token);
-            // Value<bool> assumes the key is present; a missing "autofavourite" key would throw,
+            // Value<bool> gives false when "autofavourite" is missing; an explicit JSON null throws,
             // which Relationship.FromJToken catches and turns into a null relationship.
             result.IsAutoFavourite = token.Value<bool>("autofavourite");
 

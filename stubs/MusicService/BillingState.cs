@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: a user's billing state (job 12). The stand-in only ever makes
+// Part of the stand-in for the music web service: a user's billing state. The stand-in only ever makes
 // pending transactions; a subscription or another transaction status exists only when a test's own call sets it.
 using System.Text.Json.Nodes;
 

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: the per-user state of the user collection and products (job 6).
+// Part of the stand-in for the music web service: the per-user state of the user collection and products.
 using System.Text.Json.Nodes;
 
 namespace GarvaTo.MusicService

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: the per-user state of gamification (job 8).
+// Part of the stand-in for the music web service: the per-user state of gamification.
 using System.Text.Json.Nodes;
 
 namespace GarvaTo.MusicService

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: the per-user state of genre taste (job 7).
+// Part of the stand-in for the music web service: the per-user state of genre taste.
 using System.Text.Json.Nodes;
 
 namespace GarvaTo.MusicService

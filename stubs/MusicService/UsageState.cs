@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: a user's usage-data state (job 14).
+// Part of the stand-in for the music web service: a user's usage-data state.
 namespace GarvaTo.MusicService
 {
     public sealed partial class UserState

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace GarvaTo.Tests;
 
-/// <summary>Billing (job 12) against the in-process service, which always answers unpaid unless a test sets a user's state.</summary>
+/// <summary>Billing against the in-process service, which always answers unpaid unless a test sets a user's state.</summary>
 public class BillingTests : IClassFixture<ServiceFixture>
 {
     private readonly ServiceFixture _service;

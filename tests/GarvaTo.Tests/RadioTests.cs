@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GarvaTo.Tests;
 
-/// <summary>Mixes, radio stations and play sessions (job 3) through MusicClient against the stand-in service.</summary>
+/// <summary>Mixes, radio stations and play sessions through MusicClient against the stand-in service.</summary>
 public class RadioTests : IClassFixture<ServiceFixture>
 {
     private readonly ServiceFixture _service;

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace GarvaTo.Tests;
 
-/// <summary>Usage data (job 14): user history through AnalyticsBatcher, session log, client logs, against the in-process service.</summary>
+/// <summary>Usage data: user history through AnalyticsBatcher, session log, client logs, against the in-process service.</summary>
 public class UsageTests : IClassFixture<ServiceFixture>, IDisposable
 {
     private readonly ServiceFixture _service;

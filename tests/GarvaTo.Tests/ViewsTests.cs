@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GarvaTo.Tests;
 
-/// <summary>Views (job 4) and the home screen (job 5) through MusicClient against the stand-in service.</summary>
+/// <summary>Views and the home screen through MusicClient against the stand-in service.</summary>
 public class ViewsTests : IClassFixture<ServiceFixture>
 {
     private readonly ServiceFixture _service;

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: sign-in and account (job 1). Sign-in is a plain stand-in:
+// Part of the stand-in for the music web service: sign-in and account. Sign-in is a plain stand-in:
 // it issues random tokens and user ids and remembers them; no credential is verified beyond being present.
 using System.Text.Json.Nodes;
 

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: billing (job 12), a plain stand-in that always answers unpaid:
+// Part of the stand-in for the music web service: billing, a plain stand-in that always answers unpaid:
 // offerings from Data/billing.json, no subscription, acquire answers payment required, transactions never complete,
 // vouchers are not found. Only a test's own call (MusicServiceHost.Users) may set a user's state otherwise.
 using System.Text.Json.Nodes;

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: catalogue and content (job 2), answered from the data file
+// Part of the stand-in for the music web service: catalogue and content, answered from the data file
 // by the ids, names, terms and locations sent.
 using System.Globalization;
 using System.Text.Json.Nodes;

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: the user collection and the user's products (job 6), kept per
+// Part of the stand-in for the music web service: the user collection and the user's products, kept per
 // user in memory; ids are checked against the catalogue and uploaded songs are matched to its tracks.
 using System.Globalization;
 using System.Text.Json.Nodes;

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: game profiles, badges, leaderboards and favourite users (job 8).
+// Part of the stand-in for the music web service: game profiles, badges, leaderboards and favourite users.
 // Badges and levels come from Data/gamification.json; progress, points, level and rank are computed from each
 // user's state (collection, favourite artists, liked genres, favourite users); the user sets only the profile fields.
 using System.Collections.Concurrent;

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: the user's home screen (job 5), its items the catalogue's
+// Part of the stand-in for the music web service: the user's home screen, its items the catalogue's
 // mixes, tagged and time-stamped from the user's touches; a timestamp asks only for what changed since.
 using System.Globalization;
 using System.Text.Json.Nodes;

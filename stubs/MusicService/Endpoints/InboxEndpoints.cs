@@ -1,5 +1,5 @@
 // Part of the stand-in for the music web service: inbox, devices, first-use data, variants, preferences, the
-// mid-tier playlist and ads (jobs 9-11, 13). Ads are a plain stand-in answering from Data/inbox.json.
+// mid-tier playlist and ads. Ads are a plain stand-in answering from Data/inbox.json.
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;

@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: media links (job 2) and the media endpoint they point at,
+// Part of the stand-in for the music web service: media links and the media endpoint they point at,
 // which serves a generated placeholder byte stream per track (no real audio) with HTTP ranges.
 using System.Collections.Concurrent;
 using System.Globalization;

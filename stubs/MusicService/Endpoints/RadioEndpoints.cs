@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: mixes of a group, radio stations and play sessions (job 3),
+// Part of the stand-in for the music web service: mixes of a group, radio stations and play sessions,
 // computed from the catalogue; sessions and their options are kept per user, and a session started with ad
 // parameters puts a VAST ad (Data/radio.json, "sessionads") before the tracks of each step.
 using System.Text.Json.Nodes;

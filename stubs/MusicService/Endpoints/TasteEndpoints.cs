@@ -1,5 +1,5 @@
 // Part of the stand-in for the music web service: the user's relationships to artists, genre taste, favourite
-// genres and liked artists (job 7), kept per user in memory and checked against the catalogue.
+// genres and liked artists, kept per user in memory and checked against the catalogue.
 using System.Globalization;
 using System.Text.Json.Nodes;
 

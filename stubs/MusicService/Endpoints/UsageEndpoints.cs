@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: usage data (job 14): the user history it receives (gzipped), session
+// Part of the stand-in for the music web service: usage data, the user history it receives (gzipped), session
 // logs, client logs.
 using System.Globalization;
 using System.IO.Compression;

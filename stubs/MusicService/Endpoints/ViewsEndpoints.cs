@@ -1,4 +1,4 @@
-// Part of the stand-in for the music web service: the views (job 4), their slots built from the catalogue, the
+// Part of the stand-in for the music web service: the views, their slots built from the catalogue, the
 // territory data, features, client configuration and offerings of Data/radio.json, and the user's own state.
 using System.Text.Json.Nodes;
 

@@ -21,7 +21,7 @@ namespace GarvaTo.Private.Types.Relationships
         /// Hides the base generic FromJToken; reads the "auto" key, unlike UnfavouriteRelation
         /// which reads "autofavourite".
         /// </summary>
-        internal static new FavouriteRelation FromJToken(JToken token)
+        internal static FavouriteRelation FromJToken(JToken token)
         {
             FavouriteRelation result = FromJToken<FavouriteRelation>(token);
             result.IsAutoFavourite = token.Value<bool>("auto");

@@ -21,7 +21,7 @@ namespace GarvaTo.Private.Types.Relationships
         /// Hides the base generic FromJToken so callers get an UnfavouriteRelation; reads the
         /// "autofavourite" key, whereas the favourite relation reads "auto".
         /// </summary>
-        internal static new UnfavouriteRelation FromJToken(JToken token)
+        internal static UnfavouriteRelation FromJToken(JToken token)
         {
             UnfavouriteRelation result = FromJToken<UnfavouriteRelation>(token);
             // Value<bool> gives false when "autofavourite" is missing; an explicit JSON null throws,

@@ -37,8 +37,7 @@ namespace GarvaTo.Private.Commands.Relationships
                 throw new ArgumentNullException("UserId");
             }
 
-            // UserId is formatted in first, then the result is used as a format string.
-            uri.AppendFormat(string.Format("users/{0}/taste/genres", UserId));
+            uri.AppendFormat("users/{0}/taste/genres", UserId);
         }
 
         internal override ListResponse<GenreRelationship> HandleRawResponse(Response<JObject> rawResponse)
